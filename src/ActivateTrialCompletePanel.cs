@@ -1,0 +1,10 @@
+using UnityEngine;
+
+public class ActivateTrialCompletePanel : MonoBehaviour
+{
+    public GameObject trialCompletPanel;
+
+    private void Start()
+    {
+    }
+}

@@ -1,0 +1,34 @@
+using UnityEngine;
+using UnityEngine.UI;
+
+public class AddHeart : MonoBehaviour
+{
+    public Text heartNum;
+
+    /// <summary>
+    /// Shows the saved life count, falling back to the level UI's heart text when none is set.
+    /// </summary>
+    private void Awake()
+    {
+        if(heartNum == null)
+        {
+            heartNum = LevelUIManager.instance.heartNum;
+        }
+
+        heartNum.text = SaveManager.instance.saveData.currentLives.ToString();
+    }
+
+    public void AddLives(int amount)
+    {
+    }
+
+    public void AddHeartWithAD()
+    {
+        if(Heyzap.HZVideoAd.IsAvailable())
+        {
+            Heyzap.HZVideoAd.Show();
+        }
+
+        AddLives(5);
+    }
+}
