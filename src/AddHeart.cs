@@ -20,6 +20,8 @@ public class AddHeart : MonoBehaviour
 
     public void AddLives(int amount)
     {
+        LivesManager.instance.ChangeCurrentLives(amount);
+        heartNum.text = LivesManager.instance.currentLives.ToString();
     }
 
     public void AddHeartWithAD()

@@ -1,6 +1,5 @@
 using Sirenix.OdinInspector;
 using UnityEngine;
-using UnityEngine.Audio;
 
 
 public class AudioPitcherController : SingletonSerialized<AudioPitcherController> {

@@ -196,6 +196,7 @@ public class LevelManager : SingletonSerialized<LevelManager>
         if (ScoringManager.instance.isWin == false)
         {
             AnalyticsManager.instance.LevelGiveUp(LevelManager.instance.CurrWorldIndex, LevelManager.instance.CurrLevelIndex + 1, LivesManager.instance.deathCount, LevelManager.instance.TimeTaken);
+            AdBehaviorTracker.LogLevelAbandoned();
         }
 
         LoadingManager.LoadScene(1);

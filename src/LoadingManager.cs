@@ -87,7 +87,7 @@ public class LoadingManager : MonoBehaviour
             }
         }
 
-        if (AdBehaviorTracker.ShowAdHere() == true)
+        if (AdBehaviorTracker.ShowAdHere(null) == true)
         {
             while (AdsManager.instance.IsAdPlaying == true)
             {

@@ -57,6 +57,9 @@ public class RestartController : Singleton<RestartController>
 
             AnalyticsManager.instance.LevelRetry(LevelManager.instance.CurrWorldIndex, LevelManager.instance.CurrLevelIndex + 1);
 
+            AdBehaviorTracker.LogLevelRestarted();
+            PlayAd();
+
             LoadingManager.LoadScene(SceneManager.GetActiveScene().buildIndex);
         }
         else

@@ -168,6 +168,9 @@ public class ScoringManager : SingletonSerialized<ScoringManager> {
             }
 
             AdBehaviorTracker.LogLevelCompleted();
+            if (LevelManager.instance.CurrLevelNum % 8 == 0) {
+                AdBehaviorTracker.LogWorldCompleted();
+            }
             
             if (TimeTrialManager.instance.IsTimeTrial) {
                 LevelUIManager.instance.timeTrialCompletePanel.SetActive(true);

@@ -1,0 +1,9 @@
+/// <summary>
+/// The kinds of level goal that a Condition can hold.
+/// </summary>
+public enum ConditionTypes
+{
+    Collectable,
+    Jump,
+    Timer
+}

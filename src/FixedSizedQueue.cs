@@ -1,0 +1,39 @@
+using System.Collections;
+using System.Collections.Generic;
+
+/// <summary>
+/// A queue that keeps only the last Size items; enqueueing past that drops the oldest.
+/// </summary>
+public class FixedSizedQueue<T> : IEnumerable<T>
+{
+    private readonly Queue<T> _queue = new Queue<T>();
+
+    public int Size { get; private set; }
+
+    public int Count { get { return _queue.Count; } }
+
+    public FixedSizedQueue(int size)
+    {
+        Size = size;
+    }
+
+    public void Enqueue(T item)
+    {
+        _queue.Enqueue(item);
+
+        while (_queue.Count > Size)
+        {
+            _queue.Dequeue();
+        }
+    }
+
+    public IEnumerator<T> GetEnumerator()
+    {
+        return _queue.GetEnumerator();
+    }
+
+    IEnumerator IEnumerable.GetEnumerator()
+    {
+        return GetEnumerator();
+    }
+}

@@ -1,0 +1,47 @@
+using System;
+using System.IO;
+using System.Linq;
+using UnityEngine;
+using Xunit;
+
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
+/// <summary>
+/// Starts the host on a test save folder, as a new process of the game would, and runs its commands
+/// with the console's output captured.
+/// </summary>
+public static class Play
+{
+    public static readonly string Folder = Path.Combine(Path.GetTempPath(), "game-tests-" + Environment.ProcessId);
+    public static string SaveFile { get { return Path.Combine(Folder, "playerData.dat"); } }
+    static StringWriter output;
+
+    /// <summary>Starts the game; fresh deletes the save first. Returns what the start printed.</summary>
+    public static string Start(bool fresh = true, Action beforeStart = null)
+    {
+        if (fresh && Directory.Exists(Folder)) Directory.Delete(Folder, true);
+        Application.persistentDataPath = Folder;
+        foreach (Type type in typeof(LevelManager).Assembly.GetTypes().Where(t => t.TypeInitializer != null && !t.ContainsGenericParameters))
+            type.TypeInitializer.Invoke(null, null);
+        Application.internetReachability = NetworkReachability.ReachableViaLocalAreaNetwork;
+        output = new StringWriter();
+        Console.SetOut(output);
+        if (beforeStart != null) beforeStart();
+        Host.Start(Folder);
+        return Take();
+    }
+
+    /// <summary>Runs host commands and returns what they printed.</summary>
+    public static string Run(params string[] commands)
+    {
+        foreach (string command in commands) Host.Execute(command);
+        return Take();
+    }
+
+    static string Take()
+    {
+        string text = output.ToString();
+        output.GetStringBuilder().Clear();
+        return text;
+    }
+}
