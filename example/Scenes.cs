@@ -249,6 +249,9 @@ public static class Scenes
                 b.levelNumText = Label("Number", button.transform);
             }));
         }
+        // As the editor's Add a World button left it in the saved scene.
+        element.SetupWorld(Math.Max(index, 0), worldData, levelsData);
+        element.ApplyFontsToButton(font);
         return element;
     }
 
@@ -482,7 +485,8 @@ public static class Scenes
             b.BGDarkener = Add<Image>(UI("Background Darkener", canvas.transform), i => i.color = Color.black);
         });
 
-        GameObject player = Obj("Player");
+        float[] xs = wrap ? new[] { 7f, -7f } : new[] { -9f, -3f, 3f, 9f };
+        GameObject player = Obj("Player", null, xs[0] - 1.5f, 1.5f);
         player.tag = "Player";
         Add<CircleCollider2D>(player, c => c.radius = 0.5f);
         var playerController = Add<PlayerController>(player, p =>
@@ -497,7 +501,6 @@ public static class Scenes
         cameraController.OnCameraEdge.AddListener(playerController.LeaveCamera);
         cameraController.OnCameraEdge.AddListener(cameraController.StartShake);
 
-        float[] xs = wrap ? new[] { 7f, -7f } : new[] { -9f, -3f, 3f, 9f };
         PolygonController[] polygons = xs.Select((x, i) => Polygon("Polygon " + (i + 1), x, i == 0, i == xs.Length - 1, !tutorial && !wrap && i == 1 && level.levelNum % 2 == 0)).ToArray();
         if (wrap) Coin(1, -10.5f);
         else { Coin(1, -6f); Coin(2, 0f); }

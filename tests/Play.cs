@@ -38,6 +38,23 @@ public static class Play
         return Take();
     }
 
+    /// <summary>
+    /// Lets the player crawl onto the middle of its shape's right edge, where a leap reaches the
+    /// next shape, taps once jumping is allowed there, and lets the leap play out.
+    /// </summary>
+    public static string LeapRight(float after = 1f)
+    {
+        for (int i = 0; i < 3600; i++)
+        {
+            PlayerController p = PlayerController.instance;
+            if (p.cornerCount == 1 && p.canJump && Math.Abs(p.transform.position.y - p.currentPolygon.transform.position.y) < 0.3f) break;
+            Engine.Step(Host.Frame);
+        }
+        Engine.Tap(new Vector3(500, 400));
+        Engine.Run(after);
+        return Take();
+    }
+
     static string Take()
     {
         string text = output.ToString();
