@@ -176,7 +176,6 @@ public static class Scenes
             Add<Image>(shapes[i]);
             Add<Rigidbody2D>(shapes[i], r => r.isKinematic = true);
         }
-        Add<LoadLevelAnimEvent>(UI("Loading Animation", canvas.transform));
         Add<LoadingManager>(Obj("Loading Manager"), m =>
         {
             m.MainCamera = camera;
@@ -272,6 +271,7 @@ public static class Scenes
             indicatorList.Add(UI("Indicator " + (i + 1), indicators.transform, 30 * i));
         }
         Text starsNeeded = Label("Stars Needed", canvas.transform, "", 500, 700);
+        Add<LoadLevelAnimEvent>(UI("Map Animation", canvas.transform));
 
         var watchWindow = Add<WatchLivesUI>(UI("Watch Ad Window", canvas.transform, 500, 400, false));
         watchWindow.rewardText = Label("Reward", watchWindow.transform);
@@ -486,19 +486,22 @@ public static class Scenes
         });
 
         float[] xs = wrap ? new[] { 7f, -7f } : new[] { -9f, -3f, 3f, 9f };
-        GameObject player = Obj("Player", null, xs[0] - 1.5f, 1.5f);
-        player.tag = "Player";
-        Add<CircleCollider2D>(player, c => c.radius = 0.5f);
-        var playerController = Add<PlayerController>(player, p =>
+        GameObject playerPrefab = Engine.Prefab(() =>
         {
-            p.head = Obj("Head", player.transform).transform;
-            p.RayCastPoint = Obj("Ray Cast Point", player.transform).transform;
+            GameObject player = Obj("Player");
+            player.tag = "Player";
+            Add<CircleCollider2D>(player, c => c.radius = 0.5f);
+            Add<PlayerController>(player, p =>
+            {
+                p.head = Obj("Head", player.transform).transform;
+                p.RayCastPoint = Obj("Ray Cast Point", player.transform).transform;
+            });
+            var sprite = Add<SpriteRenderer>(player, s => s.sprite = Blank("Player", MainKey, MiddleKey, ContrastKey, Color.black));
+            Add<SpriteColorSwapper>(player, s => { s.spriteRenderer = sprite; s.colorSwap = colorSwap; });
+            Add<TrailRenderer>(player);
+            Add<CustomSortingOrder>(player);
+            return player;
         });
-        var playerSprite = Add<SpriteRenderer>(player, s => s.sprite = Blank("Player", MainKey, MiddleKey, ContrastKey, Color.black));
-        Add<SpriteColorSwapper>(player, s => { s.spriteRenderer = playerSprite; s.colorSwap = colorSwap; });
-        Add<TrailRenderer>(player);
-        Add<CustomSortingOrder>(player);
-        cameraController.OnCameraEdge.AddListener(playerController.LeaveCamera);
         cameraController.OnCameraEdge.AddListener(cameraController.StartShake);
 
         PolygonController[] polygons = xs.Select((x, i) => Polygon("Polygon " + (i + 1), x, i == 0, i == xs.Length - 1, !tutorial && !wrap && i == 1 && level.levelNum % 2 == 0)).ToArray();
@@ -574,6 +577,7 @@ public static class Scenes
             m.levelsData = levelsData;
             m.worldData = worldData;
             m.screenWrapController = screenWrap;
+            typeof(LevelManager).GetField("playerPrefab", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).SetValue(m, playerPrefab);
             m.OnInitializeLevel = new GameEvent();
             m.OnSetupLevel = new GameEvent();
         });

@@ -43,9 +43,17 @@ public class PlayerController : Singleton<PlayerController>
         get { return CurrencyManager.instance.currency.collectables; }
     }
 
+    /// <summary>
+    /// Starts on the first corner of the polygon tagged "Current Polygon", and listens for the
+    /// camera's edge.
+    /// </summary>
     private void Start()
     {
         LandOn(GameObject.FindGameObjectWithTag("Current Polygon"));
+        cornerCount = 0;
+        _edgeProgress = 0f;
+        transform.position = Corner(0);
+        CameraController.instance.OnCameraEdge.AddListener(LeaveCamera);
     }
 
     private void Update()
@@ -181,7 +189,7 @@ public class PlayerController : Singleton<PlayerController>
     }
 
     /// <summary>
-    /// Called by CameraController.OnCameraEdge: leaving the screen mid-jump loses the level.
+    /// On CameraController.OnCameraEdge: leaving the screen mid-jump loses the level.
     /// </summary>
     public void LeaveCamera()
     {

@@ -31,6 +31,16 @@ public static class Play
         return Take();
     }
 
+    /// <summary>Starts a new save, changes it, and starts the game again on it.</summary>
+    public static string StartWith(Action<SaveData> edit)
+    {
+        Start();
+        edit(SaveManager.instance.saveData);
+        SaveManager.instance.Save();
+        Run("quit");
+        return Start(fresh: false);
+    }
+
     /// <summary>Runs host commands and returns what they printed.</summary>
     public static string Run(params string[] commands)
     {
