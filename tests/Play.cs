@@ -49,15 +49,17 @@ public static class Play
     }
 
     /// <summary>
-    /// Lets the player crawl onto the middle of its shape's right edge, where a leap reaches the
-    /// next shape, taps once jumping is allowed there, and lets the leap play out.
+    /// Lets the player crawl onto the middle of an edge of its shape (1, the right edge, leaps to
+    /// the next shape; 0, the top edge, off the screen), taps once jumping is allowed there, and
+    /// lets the leap play out.
     /// </summary>
-    public static string LeapRight(float after = 1f)
+    public static string LeapRight(float after = 1f, int edge = 1)
     {
         for (int i = 0; i < 3600; i++)
         {
             PlayerController p = PlayerController.instance;
-            if (p.cornerCount == 1 && p.canJump && Math.Abs(p.transform.position.y - p.currentPolygon.transform.position.y) < 0.3f) break;
+            Vector3 offset = p.transform.position - p.currentPolygon.transform.position;
+            if (p.cornerCount == edge && p.canJump && Math.Abs(edge == 1 ? offset.y : offset.x) < 0.3f) break;
             Engine.Step(Host.Frame);
         }
         Engine.Tap(new Vector3(500, 400));
@@ -69,6 +71,7 @@ public static class Play
     {
         string text = output.ToString();
         output.GetStringBuilder().Clear();
+        Assert.DoesNotContain("Exception:", text);
         return text;
     }
 }
