@@ -1,6 +1,7 @@
 using System;
 using System.IO;
 using System.Linq;
+using System.Reflection;
 using UnityEngine;
 using Xunit;
 
@@ -16,13 +17,21 @@ public static class Play
     public static string SaveFile { get { return Path.Combine(Folder, "playerData.dat"); } }
     static StringWriter output;
 
-    /// <summary>Starts the game; fresh deletes the save first. Returns what the start printed.</summary>
+    /// <summary>
+    /// Starts the game as a new process would, with the game's static state new; fresh deletes the
+    /// save first. Returns what the start printed.
+    /// </summary>
     public static string Start(bool fresh = true, Action beforeStart = null)
     {
         if (fresh && Directory.Exists(Folder)) Directory.Delete(Folder, true);
         Application.persistentDataPath = Folder;
-        foreach (Type type in typeof(LevelManager).Assembly.GetTypes().Where(t => t.TypeInitializer != null && !t.ContainsGenericParameters))
-            type.TypeInitializer.Invoke(null, null);
+        SetStatic(typeof(WorldLifeDisplay), "_hasPromptedUser", false);
+        SetStatic(typeof(AdBehaviorTracker), "_lastAdTime", 0f);
+        SetStatic(typeof(AdBehaviorTracker), "_levelStartTime", 0f);
+        SetStatic(typeof(AdBehaviorTracker), "_currentlyInLevel", false);
+        SetStatic(typeof(AdBehaviorTracker), "_levelDurations", new FixedSizedQueue<float>(5));
+        foreach (object metric in (Array)typeof(AdBehaviorTracker).GetField("_metrics", Any).GetValue(null))
+            ((System.Collections.IDictionary)metric.GetType().GetField("TrackerValues").GetValue(metric)).Clear();
         Application.internetReachability = NetworkReachability.ReachableViaLocalAreaNetwork;
         output = new StringWriter();
         Console.SetOut(output);
@@ -35,9 +44,9 @@ public static class Play
     public static string StartWith(Action<SaveData> edit)
     {
         Start();
+        Run("quit");
         edit(SaveManager.instance.saveData);
         SaveManager.instance.Save();
-        Run("quit");
         return Start(fresh: false);
     }
 
@@ -67,11 +76,15 @@ public static class Play
         return Take();
     }
 
+    const BindingFlags Any = BindingFlags.Static | BindingFlags.NonPublic | BindingFlags.Public;
+
+    static void SetStatic(Type type, string name, object value) { type.GetField(name, Any).SetValue(null, value); }
+
     static string Take()
     {
         string text = output.ToString();
         output.GetStringBuilder().Clear();
-        Assert.DoesNotContain("Exception:", text);
+        Assert.False(text.Contains("Exception:"), text);
         return text;
     }
 }
