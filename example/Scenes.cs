@@ -194,7 +194,7 @@ public static class Scenes
         go.tag = "MainCamera";
         Add<AudioListener>(go);
         Add<AudioListenerKiller>(go);
-        return Add<Camera>(go, c => c.orthographicSize = 10);
+        return Add<Camera>(go, c => c.orthographicSize = 5);
     }
 
     static GameObject Canvas(string name)
@@ -537,7 +537,7 @@ public static class Scenes
                 {
                     new LevelTutorialClass { polygon = polygons[0].gameObject, manualStop = true, cornerCount = 1, loopCount = 2,
                         useCharacter = true, tutorialText = "Tap to leap to the next shape!", useHand = true, handLocation = polygons[0].corners[2].transform },
-                    new LevelTutorialClass { polygon = polygons[1].gameObject, loopCount = 1, useArrow = true, arrowLocation = polygons[1].corners[2].transform },
+                    new LevelTutorialClass { polygon = polygons[1].gameObject, loopCount = 0, useArrow = true, arrowLocation = polygons[1].corners[2].transform },
                     new LevelTutorialClass { polygon = polygons[2].gameObject, freePlayer = true },
                 };
             });
