@@ -13,17 +13,32 @@ public class Singleton<T> : MonoBehaviour where T : Singleton<T>
 
     protected virtual void Awake()
     {
-        if (instance != null && instance != this)
+        SingletonRule.Claim(ref instance, (T)this, keepAcrossScenes);
+    }
+}
+
+/// <summary>
+/// The rule that both singleton bases follow.
+/// </summary>
+public static class SingletonRule
+{
+    /// <summary>
+    /// Makes the candidate the instance, unless another live one holds it: then the candidate's
+    /// object is destroyed.
+    /// </summary>
+    public static void Claim<T>(ref T instance, T candidate, bool keepAcrossScenes) where T : MonoBehaviour
+    {
+        if (instance != null && instance != candidate)
         {
-            Destroy(gameObject);
+            Object.Destroy(candidate.gameObject);
             return;
         }
 
-        instance = (T)this;
+        instance = candidate;
 
         if (keepAcrossScenes)
         {
-            DontDestroyOnLoad(gameObject);
+            Object.DontDestroyOnLoad(candidate.gameObject);
         }
     }
 }

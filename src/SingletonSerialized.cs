@@ -2,7 +2,7 @@ using Sirenix.OdinInspector;
 using UnityEngine;
 
 /// <summary>
-/// Singleton for managers that need Odin serialization; it behaves as Singleton does.
+/// Singleton for managers that need Odin serialization; it follows the same rule as Singleton.
 /// </summary>
 public class SingletonSerialized<T> : SerializedMonoBehaviour where T : SingletonSerialized<T>
 {
@@ -13,17 +13,6 @@ public class SingletonSerialized<T> : SerializedMonoBehaviour where T : Singleto
 
     protected virtual void Awake()
     {
-        if (instance != null && instance != this)
-        {
-            Destroy(gameObject);
-            return;
-        }
-
-        instance = (T)this;
-
-        if (keepAcrossScenes)
-        {
-            DontDestroyOnLoad(gameObject);
-        }
+        SingletonRule.Claim(ref instance, (T)this, keepAcrossScenes);
     }
 }

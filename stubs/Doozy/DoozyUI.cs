@@ -7,7 +7,6 @@ namespace DoozyUI
     public class UIElement : MonoBehaviour
     {
         public void Show(bool instantAction) { gameObject.SetActive(true); }
-        public void Hide(bool instantAction) { gameObject.SetActive(false); }
     }
 
     public class UIButton : MonoBehaviour

@@ -53,30 +53,17 @@ namespace Heyzap
         }
     }
 
-    public static class HZInterstitialAd
+    /// <summary>The calls that each ad type of the SDK takes, on that type's own ad unit.</summary>
+    public class HZAdType<TSelf>
     {
-        static readonly AdUnit unit = new AdUnit("interstitial");
+        static readonly AdUnit unit = new AdUnit(typeof(TSelf).Name.Substring(2, typeof(TSelf).Name.Length - 4).ToLower());
         public static void Fetch() { unit.Fetch(); }
         public static bool IsAvailable() { return unit.IsAvailable(); }
         public static void Show() { unit.Show(); }
         public static void SetDisplayListener(AdDisplayListener listener) { unit.listener = listener; }
     }
 
-    public static class HZVideoAd
-    {
-        static readonly AdUnit unit = new AdUnit("video");
-        public static void Fetch() { unit.Fetch(); }
-        public static bool IsAvailable() { return unit.IsAvailable(); }
-        public static void Show() { unit.Show(); }
-        public static void SetDisplayListener(AdDisplayListener listener) { unit.listener = listener; }
-    }
-
-    public static class HZIncentivizedAd
-    {
-        static readonly AdUnit unit = new AdUnit("incentivized");
-        public static void Fetch() { unit.Fetch(); }
-        public static bool IsAvailable() { return unit.IsAvailable(); }
-        public static void Show() { unit.Show(); }
-        public static void SetDisplayListener(AdDisplayListener listener) { unit.listener = listener; }
-    }
+    public class HZInterstitialAd : HZAdType<HZInterstitialAd> { }
+    public class HZVideoAd : HZAdType<HZVideoAd> { }
+    public class HZIncentivizedAd : HZAdType<HZIncentivizedAd> { }
 }

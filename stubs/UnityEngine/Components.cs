@@ -9,7 +9,6 @@ namespace UnityEngine
     public class Camera : Behaviour
     {
         public float orthographicSize = 5f;
-        public bool orthographic = true;
         public float aspect { get { return Screen.width / (float)Screen.height; } }
 
         public static Camera main
@@ -30,14 +29,12 @@ namespace UnityEngine
         }
 
         public Vector3 ScreenToWorldPoint(Vector3 s) { return ViewportToWorldPoint(new Vector3(s.x / Screen.width, s.y / Screen.height, s.z)); }
-        public Vector3 WorldToScreenPoint(Vector3 p) { Vector3 v = WorldToViewportPoint(p); return new Vector3(v.x * Screen.width, v.y * Screen.height, v.z); }
     }
 
     public class Renderer : Component
     {
         public int sortingOrder;
         public string sortingLayerName = "Default";
-        public bool enabled = true;
     }
 
     public class SpriteRenderer : Renderer
@@ -94,7 +91,6 @@ namespace UnityEngine
     {
         public AudioClip clip;
         public float pitch = 1f;
-        public float volume = 1f;
         public bool mute;
         public bool isPlaying;
         public void Play() { isPlaying = true; if (!mute) Console.WriteLine("[music] " + (clip ? clip.name : "none")); }

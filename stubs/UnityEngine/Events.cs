@@ -11,8 +11,6 @@ namespace UnityEngine.Events
     public abstract class UnityEventBase
     {
         protected List<Delegate> listeners = new List<Delegate>();
-        public int GetListenerCount() { return listeners.Count; }
-        public void RemoveAllListeners() { listeners.Clear(); }
 
         internal UnityEventBase CloneWith(Dictionary<object, object> map)
         {
@@ -35,7 +33,6 @@ namespace UnityEngine.Events
     public class UnityEvent : UnityEventBase
     {
         public void AddListener(UnityAction call) { listeners.Add(call); }
-        public void RemoveListener(UnityAction call) { listeners.Remove(call); }
         public void Invoke() { Call(); }
     }
 
@@ -43,7 +40,6 @@ namespace UnityEngine.Events
     public class UnityEvent<T0> : UnityEventBase
     {
         public void AddListener(UnityAction<T0> call) { listeners.Add(call); }
-        public void RemoveListener(UnityAction<T0> call) { listeners.Remove(call); }
         public void Invoke(T0 arg0) { Call(arg0); }
     }
 }

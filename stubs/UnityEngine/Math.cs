@@ -66,7 +66,6 @@ namespace UnityEngine
         public static Quaternion Euler(float x, float y, float z) { return new Quaternion { angle = z }; }
         public static Quaternion AngleAxis(float angle, Vector3 axis) { return new Quaternion { angle = axis.z < 0 ? -angle : angle }; }
         public static Quaternion Inverse(Quaternion q) { return new Quaternion { angle = -q.angle }; }
-        public Vector3 eulerAngles { get { return new Vector3(0, 0, ((angle % 360f) + 360f) % 360f); } }
         public static Quaternion operator *(Quaternion a, Quaternion b) { return new Quaternion { angle = a.angle + b.angle }; }
         public static Vector3 operator *(Quaternion q, Vector3 v)
         {
@@ -86,7 +85,6 @@ namespace UnityEngine
         public static Color red { get { return new Color(1, 0, 0); } }
         public static Color blue { get { return new Color(0, 0, 1); } }
         public static Color cyan { get { return new Color(0, 1, 1); } }
-        public static Color clear { get { return new Color(0, 0, 0, 0); } }
         public override string ToString() { return string.Format("RGBA({0:F3}, {1:F3}, {2:F3}, {3:F3})", r, g, b, a); }
     }
 
@@ -113,7 +111,6 @@ namespace UnityEngine
         static readonly System.Random generator = new System.Random();
         /// <summary>Integers: max is exclusive, as in the engine.</summary>
         public static int Range(int min, int max) { return max <= min ? min : generator.Next(min, max); }
-        public static float Range(float min, float max) { return min + (float)generator.NextDouble() * (max - min); }
         public static Vector2 insideUnitCircle
         {
             get

@@ -56,8 +56,6 @@ namespace UnityEngine
                 && (c as Component).gameObject.scene.IsValid()).ToArray();
         }
 
-        public static T FindObjectOfType<T>() where T : Object { return FindObjectsOfType<T>().FirstOrDefault(); }
-
         public static void DontDestroyOnLoad(Object target)
         {
             GameObject go = target as GameObject ?? (target as Component).gameObject;
@@ -179,7 +177,6 @@ namespace UnityEngine
                 Engine.Send(this, value ? "OnEnable" : "OnDisable");
             }
         }
-        public bool isActiveAndEnabled { get { return _enabled && gameObject.activeInHierarchy; } }
     }
 
     public class Coroutine
@@ -203,7 +200,6 @@ namespace UnityEngine
             return co;
         }
 
-        public void StopCoroutine(Coroutine co) { if (co != null) co.done = true; }
         public void StopAllCoroutines() { foreach (var co in Engine.coroutines) if (co.owner == this) co.done = true; }
 
         public void Invoke(string methodName, float time)
@@ -261,8 +257,6 @@ namespace UnityEngine
             set { localRotation = _parent == null ? value : Quaternion.Inverse(_parent.rotation) * value; }
         }
 
-        public Vector3 eulerAngles { get { return rotation.eulerAngles; } set { rotation = Quaternion.Euler(value.x, value.y, value.z); } }
-
         public Vector3 TransformPoint(Vector3 p) { return position + rotation * Vector3.Scale(lossyScale, p); }
 
         public Vector3 InverseTransformPoint(Vector3 p)
@@ -273,20 +267,12 @@ namespace UnityEngine
         }
 
         public void Rotate(Vector3 axis, float angle) { localRotation = localRotation * Quaternion.AngleAxis(angle, axis); }
-        public void Translate(Vector3 delta) { position = position + delta; }
     }
 
     public class RectTransform : Transform
     {
         public Vector2 sizeDelta;
         public Vector2 anchoredPosition { get { return localPosition; } set { localPosition = new Vector3(value.x, value.y, localPosition.z); } }
-        public Rect rect { get { return new Rect(0, 0, sizeDelta.x, sizeDelta.y); } }
-    }
-
-    public struct Rect
-    {
-        public float x, y, width, height;
-        public Rect(float x, float y, float width, float height) { this.x = x; this.y = y; this.width = width; this.height = height; }
     }
 
     /// <summary>Copies a GameObject tree and points the copy's references at the copied objects.</summary>
