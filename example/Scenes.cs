@@ -354,6 +354,7 @@ public static class Scenes
                 t.delay = 1f;
             });
         });
+        manager.OnWorldMapSetup.AddListener(Add<AudioPitcherController>(world).ResetPitch);
         manager.OnWorldMapSetup.AddListener(disable.Setup);
         manager.OnWorldMapSetup.AddListener(worldTutorial.Setup);
 

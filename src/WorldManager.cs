@@ -222,6 +222,7 @@ public class WorldManager : SingletonSerialized<WorldManager> {
       worldElements[worldIndex].StartWorlAnimation ();
     });
     Singleton<AnalyticsManager>.instance.WorldUnlocked (worldIndex);
+    OnUnlockNewWorld.Invoke ();
   }
 
   void TransitionToLockedWorldSequence (int worldIndex) {

@@ -35,7 +35,10 @@ public class LevelSetupTests
         Assert.True(LevelManager.instance.WrapMode);
         Assert.True(LevelManager.instance.screenWrapController.activeSelf);
         Assert.Equal(0.85f, AudioManager.instance.musicSource.pitch, 3);
-        Play.Run("click Map Button", "wait 4", "call Map Animation LoadLevelAnimEvent.LoadLevelName Level 6", "wait 4");
+        Assert.False(LevelUIManager.instance.pauseButton.gameObject.activeSelf);
+        Play.Run("call Level LevelManager.ReturnToWorldMap", "wait 4");
+        Assert.Equal(1f, AudioManager.instance.musicSource.pitch);
+        Play.Run("call Map Animation LoadLevelAnimEvent.LoadLevelName Level 6", "wait 4");
         SceneManager.LoadScene("Level 6");
         Play.Run("wait 0.7");
         Assert.False(LevelManager.instance.WrapMode);

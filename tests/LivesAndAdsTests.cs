@@ -47,7 +47,7 @@ public class LivesAndAdsTests
     {
         Play.StartWith(s => { s.firstTimeOpen = false; s.currentLives = 10; });
         Play.Run("click Add Lives Button", "network off", "wait 0.1");
-        Assert.Contains("no active button", Play.Run("click Add Lives Button"));
+        Assert.Contains("no active button", Play.Try("click Add Lives Button"));
         Play.Run("click Watch Button", "wait 3");
         Assert.Equal(10, LivesManager.instance.currentLives);
         Play.Run("network on", "call Map Animation LoadLevelAnimEvent.LoadLevelName Level 2", "wait 4", "click Add Hearts Button", "wait 3");

@@ -54,7 +54,7 @@ public class MapTests
     public void PickingALevelShowsTheConfirmPanelAndPlayLoadsItThroughTheLoadingScreen()
     {
         Play.StartWith(s => { s.firstTimeOpen = false; s.levelStars[0] = 4; s.levelStars[1] = 4; });
-        Assert.Contains("not interactable", Play.Run("click Level Button 4"));
+        Assert.Contains("not interactable", Play.Try("click Level Button 4"));
         Play.Run("click Level Button 3");
         Assert.Equal("Level 3", GameObject.Find("Confirm Level Text").GetComponent<UnityEngine.UI.Text>().text);
         string output = Play.Run("click Play Level Button", "wait 0.3");

@@ -50,10 +50,24 @@ public static class Play
         return Start(fresh: false);
     }
 
-    /// <summary>Runs host commands and returns what they printed.</summary>
+    /// <summary>Runs host commands, each of which must find its button or object, and returns what they printed.</summary>
     public static string Run(params string[] commands)
     {
-        foreach (string command in commands) Host.Execute(command);
+        string printed = Take();
+        foreach (string command in commands)
+        {
+            Host.Execute(command);
+            string text = Take();
+            Assert.False(new[] { "no active button", "not interactable", "no object named", " on '" }.Any(text.Contains), command + ": " + text);
+            printed += text;
+        }
+        return printed;
+    }
+
+    /// <summary>Runs a host command that may find nothing to press, and returns what it printed.</summary>
+    public static string Try(string command)
+    {
+        Host.Execute(command);
         return Take();
     }
 
