@@ -17,7 +17,14 @@ public static class Program
         while ((line = Console.ReadLine()) != null)
         {
             Console.WriteLine("> " + line);
-            if (!Host.Execute(line)) return 0;
+            try
+            {
+                if (!Host.Execute(line)) return 0;
+            }
+            catch (FormatException)
+            {
+                Console.WriteLine("not a number in: " + line);
+            }
         }
         Host.Quit();
         return 0;
