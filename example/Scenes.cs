@@ -200,7 +200,7 @@ public static class Scenes
     static GameObject Canvas(string name)
     {
         GameObject canvas = UI(name, null);
-        Add<Canvas>(canvas, c => c.renderMode = RenderMode.ScreenSpaceCamera);
+        Add<Canvas>(canvas);
         Add<CanvasScaler>(canvas, s => s.referenceResolution = new Vector2(Screen.width, Screen.height));
         Add<AssignCameraToCanvas>(canvas, a => a.distance = 10);
         return canvas;

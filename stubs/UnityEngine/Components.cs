@@ -92,8 +92,7 @@ namespace UnityEngine
         public AudioClip clip;
         public float pitch = 1f;
         public bool mute;
-        public bool isPlaying;
-        public void Play() { isPlaying = true; if (!mute) Console.WriteLine("[music] " + (clip ? clip.name : "none")); }
+        public void Play() { if (!mute) Console.WriteLine("[music] " + (clip ? clip.name : "none")); }
         public void PlayOneShot(AudioClip sound) { if (!mute) Console.WriteLine("[sound] " + (sound ? sound.name : "none")); }
     }
 
@@ -112,13 +111,10 @@ namespace UnityEngine
 
     public class Font : Object { }
 
-    public enum RenderMode { ScreenSpaceOverlay, ScreenSpaceCamera, WorldSpace }
-
     public class Canvas : Behaviour
     {
         public Camera worldCamera;
         public float planeDistance = 100f;
-        public RenderMode renderMode;
     }
 
     public class CanvasGroup : Component
