@@ -413,7 +413,7 @@ public static class Scenes
         Add<CollectableScript>(coin, c => c.speed = 30f);
     }
 
-    static LevelUIManager LevelUI(GameObject canvas, Camera camera, out StarAppear starAppear)
+    static LevelUIManager LevelUI(GameObject canvas, out StarAppear starAppear)
     {
         Transform root = canvas.transform;
         var ui = Add<LevelUIManager>(canvas);
@@ -475,7 +475,7 @@ public static class Scenes
         var cameraController = Add<CameraController>(camera.gameObject, c => c.OnCameraEdge = new GameEvent());
         Add<CameraScaler>(Obj("Camera Scaler"), s => s.manualOrthographicSize = 10);
         GameObject canvas = Canvas("Canvas");
-        LevelUIManager ui = LevelUI(canvas, camera, out StarAppear starAppear);
+        LevelUIManager ui = LevelUI(canvas, out StarAppear starAppear);
         TutorialManager tutorialManager = Tutorial(canvas.transform);
 
         GameObject background = Obj("Background");

@@ -16,7 +16,7 @@ namespace Sirenix.OdinInspector
     [AttributeUsage(AttributeTargets.All, AllowMultiple = true)]
     public class OdinAttribute : Attribute { }
 
-    public class ShowIfAttribute : OdinAttribute { public ShowIfAttribute(string condition, bool animate = true) { } public ShowIfAttribute(string condition, object value) { } }
+    public class ShowIfAttribute : OdinAttribute { public ShowIfAttribute(string condition, bool animate = true) { } }
     public class HideIfAttribute : OdinAttribute { public HideIfAttribute(string condition, bool animate = true) { } }
     public class EnableIfAttribute : OdinAttribute { public EnableIfAttribute(string condition) { } }
     public class DisableIfAttribute : OdinAttribute { public DisableIfAttribute(string condition) { } }
