@@ -181,7 +181,6 @@ public class LevelManager : SingletonSerialized<LevelManager>
 
     public void ReturnToWorldMap()
     {
-        LivesManager.instance.deathCount = 0;
         TimeTrialManager.instance.IsTimeTrial = false;
 
         if (PlayerController.instance.currentPolygon.tag != "Current Polygon" || ScoringManager.instance.jumpCount > 0 || PlayerController.instance.isDead == true)
@@ -198,6 +197,9 @@ public class LevelManager : SingletonSerialized<LevelManager>
             AnalyticsManager.instance.LevelGiveUp(LevelManager.instance.CurrWorldIndex, LevelManager.instance.CurrLevelIndex + 1, LivesManager.instance.deathCount, LevelManager.instance.TimeTaken);
             AdBehaviorTracker.LogLevelAbandoned();
         }
+
+        // Death count is reported in LevelGiveUp above, then cleared.
+        LivesManager.instance.deathCount = 0;
 
         LoadingManager.LoadScene(1);
     }

@@ -6,15 +6,12 @@ using UnityEngine;
 /// </summary>
 public class MapPlayerController : Singleton<MapPlayerController> {
   public float jumpDuration = 0.4f;
-  public GameObject currentSquare;
 
   public void SetupMapPlayer (GameObject square) {
-    currentSquare = square;
     transform.position = square.transform.position;
   }
 
   public void JumpToNewPolygon (GameObject square) {
-    currentSquare = square;
     StopAllCoroutines ();
     StartCoroutine (JumpTo (square.transform.position));
   }

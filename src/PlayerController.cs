@@ -86,7 +86,7 @@ public class PlayerController : Singleton<PlayerController>
     private Vector3 Corner(int index)
     {
         int count = _polygon.corners.Length;
-        return _polygon.corners[((index % count) + count) % count].transform.position;
+        return _polygon.corners[index % count].transform.position;
     }
 
     private void Crawl()
@@ -204,6 +204,7 @@ public class PlayerController : Singleton<PlayerController>
 
         ScoringManager.instance.Lose();
         LevelUIManager.instance.requiredCoinText.text = requiredCollectiblesToContinue.ToString();
+        LevelUIManager.instance.coinContinueButton.interactable = collectiblesNum >= requiredCollectiblesToContinue;
         LevelUIManager.instance.gameOverPanel.SetActive(true);
     }
 }

@@ -42,6 +42,7 @@ public class RestartController : Singleton<RestartController>
 
             AnalyticsManager.instance.LevelGiveUp(LevelManager.instance.CurrWorldIndex, LevelManager.instance.CurrLevelIndex + 1,
                 LivesManager.instance.deathCount, LevelManager.instance.TimeTaken);
+            AdBehaviorTracker.LogLevelAbandoned();
 
             // Death count is reported in LevelGiveUp above, then cleared so the next attempt
             // starts from zero.

@@ -7,8 +7,8 @@ using UnityEngine.SceneManagement;
 /// </summary>
 public static class Utilities
 {
-    private const string StoreURL = "https://play.google.com/store/apps/details?id=";
-    private const string MarketURL = "market://details?id=";
+    private const string STORE_URL = "https://play.google.com/store/apps/details?id=";
+    private const string MARKET_URL = "market://details?id=";
 
     /// <summary>
     /// Minutes and seconds as seconds, e.g. 1 min 30 sec is 90.
@@ -56,7 +56,7 @@ public static class Utilities
     /// </summary>
     public static string GetAppURL(bool webLink)
     {
-        return (webLink ? StoreURL : MarketURL) + Application.identifier;
+        return (webLink ? STORE_URL : MARKET_URL) + Application.identifier;
     }
 }
 

@@ -7,13 +7,13 @@ using UnityEngine.UI;
 /// </summary>
 public class WatchLivesUI : MonoBehaviour
 {
-    private static readonly int[] RewardAmounts = { 3, 5, 10 };
+    private static readonly int[] REWARD_AMOUNTS = { 3, 5, 10 };
 
     public Text rewardText;
 
     public static int CurrentRewardAmount
     {
-        get { return RewardAmounts[ABTest.GetTestForUser(ABTest.TestId.AdLifeReward).CurrentUserGroup]; }
+        get { return REWARD_AMOUNTS[ABTest.GetTestForUser(ABTest.TestId.AdLifeReward).CurrentUserGroup]; }
     }
 
     public void ShowWindow()

@@ -12,7 +12,7 @@ public class JourneyTests
         Play.LeapRight();
         Play.LeapRight();
         Play.LeapRight();
-        string win = Play.LeapRight(2f);
+        Play.LeapRight(2f);
         Assert.Contains("Level 1 Completed!", LevelUIManager.instance.levelCompletedText.text);
         string next = Play.Run("click Next Level Button", "wait 4");
         Assert.Contains("[scene] Loading Screen loaded", next);

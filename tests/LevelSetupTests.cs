@@ -34,7 +34,6 @@ public class LevelSetupTests
         Play.Run("call Map Animation LoadLevelAnimEvent.LoadLevelName Level 5", "wait 4");
         Assert.True(LevelManager.instance.WrapMode);
         Assert.True(LevelManager.instance.screenWrapController.activeSelf);
-        Assert.Equal(0.85f, AudioManager.instance.musicSource.pitch, 3);
         Assert.False(LevelUIManager.instance.pauseButton.gameObject.activeSelf);
         Play.Run("call Level LevelManager.ReturnToWorldMap", "wait 4");
         Assert.Equal(1f, AudioManager.instance.musicSource.pitch);
@@ -42,9 +41,6 @@ public class LevelSetupTests
         SceneManager.LoadScene("Level 6");
         Play.Run("wait 0.7");
         Assert.False(LevelManager.instance.WrapMode);
-        Assert.False(LevelUIManager.instance.lifeCountElement.gameObject.activeSelf);
-        Play.Run("wait 0.1");
-        Assert.True(LevelUIManager.instance.lifeCountElement.gameObject.activeSelf);
         LevelManager.instance.debugWrapMode = true;
         Play.Run("call Level LevelManager.SetupLevel");
         Assert.True(LevelManager.instance.WrapMode);

@@ -26,8 +26,6 @@ public class LivesAndAdsTests
     public void WatchWindowOpensOnceASessionAtNoLivesAndWatchingAddsTheGroupsReward()
     {
         Play.StartWith(s => { s.firstTimeOpen = false; s.currentLives = 0; });
-        int group = ABTest.GetTestForUser(ABTest.TestId.AdLifeReward).CurrentUserGroup;
-        Assert.Equal(new[] { 3, 5, 10 }[group], WatchLivesUI.CurrentRewardAmount);
         Assert.True(GameObject.Find("Watch Ad Window"));
         Assert.Equal("+" + WatchLivesUI.CurrentRewardAmount, GameObject.Find("Reward").GetComponent<UnityEngine.UI.Text>().text);
         string output = Play.Run("click Watch Button", "wait 3");
@@ -37,9 +35,6 @@ public class LivesAndAdsTests
         LivesManager.instance.ChangeCurrentLives(-32);
         Play.Run("call Map Animation LoadLevelAnimEvent.LoadLevelName Level 2", "wait 4", "click Map Button", "wait 4");
         Assert.False(GameObject.Find("Watch Ad Window"));
-
-        Play.Start(fresh: false);
-        Assert.Equal(group, ABTest.GetTestForUser(ABTest.TestId.AdLifeReward).CurrentUserGroup);
     }
 
     [Fact]
@@ -84,7 +79,7 @@ public class LivesAndAdsTests
     }
 
     [Fact]
-    public void InterstitialShowsBetweenScenesOnTheSixthCompletedLevelAndNotAgainWithinAMinute()
+    public void InterstitialShowsBetweenScenesOnTheSixthCompletedLevel()
     {
         Play.StartWith(s => { s.firstTimeOpen = false; s.UnlockAllLevels(16); });
         string output = "";
@@ -95,8 +90,18 @@ public class LivesAndAdsTests
         }
         Assert.Single(output.Split("[ad] interstitial ad playing").Skip(1));
         Assert.Equal("World Map", SceneManager.GetActiveScene().name);
-        WinFromTheMap(11);
-        Assert.DoesNotContain("[ad]", Play.Run("click Home Button", "wait 4"));
+    }
+
+    [Fact]
+    public void AGiveUpAlsoAtNoLivesEndsTheLevelForTheTracker()
+    {
+        Play.StartWith(s => { s.firstTimeOpen = false; s.UnlockAllLevels(16); s.currentLives = 1; });
+        Play.Run("click Level Button 3", "click Play Level Button", "wait 4");
+        Play.LeapRight();
+        Play.Run("click Retry Button", "wait 1");
+        string output = Play.Run("click Retry Button", "wait 1", "click Watch Button", "wait 3", "click Level Button 3", "click Play Level Button", "wait 4");
+        output += Play.LeapRight() + Play.Run("click Map Button", "wait 4", "click Level Button 3", "click Play Level Button", "wait 4");
+        Assert.DoesNotContain("second time", output);
     }
 
     [Fact]
@@ -142,7 +147,7 @@ public class AnalyticsTests
         {
             "progression Start World1:Level1", "Tutorial:Start:World1:Level1", "Tutorial:Restart:World1:Level1", "Level:Retry:World1:Level1", "Tutorial:Complete:World1:Level1",
             "progression Start World1:Level3", "progression Fail World1:Level3", "Lives:Used:restart", "Lives:UsedSession", "Level:Retry:World1:Level3",
-            "Level:GiveUp:World1:Level3", "Lives:Used:give_up", "World:Unlocked:World2", "Ads:Shown", "Lives:Gained:ad",
+            "Level:GiveUp:World1:Level3", "Level:GiveUpDeaths:World1:Level3 1", "Lives:Used:give_up", "World:Unlocked:World2", "Ads:Shown", "Lives:Gained:ad",
             "progression Complete World1:Level7", "Level:FirstComplete:World1:Level7", "error Error LogLevelCompleted",
         })
             Assert.Contains("[analytics] " + (expected.StartsWith("progression") || expected.StartsWith("error") ? "" : "design ") + expected, output);

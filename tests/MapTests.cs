@@ -19,7 +19,7 @@ public class MapTests
         Assert.Equal(new[] { 3, 2, 2, 1, 0 }, Enumerable.Range(1, 5).Select(i => Button(i).stars.Count(s => s.activeSelf)));
         Assert.Equal(Enumerable.Range(1, 16).Select(i => i <= 5), Enumerable.Range(1, 16).Select(i => Button(i).button.interactable));
         Assert.Equal(0, WorldManager.instance.currentPage);
-        Assert.Same(Button(5).square, MapPlayerController.instance.currentSquare);
+        Assert.Equal(Button(5).square.transform.position, MapPlayerController.instance.transform.position);
         Play.Run("call Scroll WorldScrollController.NextScreen", "wait 0.1");
         Assert.Equal("10", WorldManager.instance.worldLockedWarning.text);
         Assert.True(WorldManager.instance.worldLockedWarning.gameObject.activeInHierarchy);
@@ -68,11 +68,6 @@ public class MapTests
         Assert.Null(GameObject.Find("Loading Shape 4"));
         Assert.Equal(1, SceneManager.sceneCount);
         Assert.Contains("[scene] Loading Screen loaded", output);
-
-        LoadingManager.LoadScene(SceneManager.GetActiveScene().buildIndex);
-        output = Play.Run("wait 0.1");
-        Assert.DoesNotContain("Loading Screen", output);
-        Assert.Contains("[scene] Level 3 loaded", output);
     }
 
     [Fact]

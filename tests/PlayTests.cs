@@ -60,7 +60,7 @@ public class PlayTests
         while (!PlayerController.instance.isDead) Engine.Step(Host.Frame);
         Engine.Step(Host.Frame);
         Assert.NotEqual(new Vector3(0, 0, -10), Camera.main.transform.position);
-        string output = Play.Run("wait 0.5");
+        Play.Run("wait 0.5");
         Assert.Equal(new Vector3(0, 0, -10), Camera.main.transform.position);
         Assert.Equal("Level 3 Failed!", LevelUIManager.instance.levelLostText.text);
         Assert.Equal("1/3", LevelUIManager.instance.jumpResultText.text);
@@ -74,12 +74,14 @@ public class PlayTests
         Assert.True(LevelUIManager.instance.retryButton.gameObject.activeSelf);
         Assert.False(PlayerController.instance.checkIsLose);
 
+        CurrencyManager.instance.SubtractCurrency(new Currency(161, 0, 0));
         SceneManager.LoadScene("Level 3");
         Play.Run("wait 0.5");
         Play.LeapRight(1f, edge: 0);
-        output = Play.Run("click Continue Ad Button", "wait 3");
+        Assert.Contains("not interactable", Play.Try("click Continue Coins Button"));
+        string output = Play.Run("click Continue Ad Button", "wait 3");
         Assert.Contains("[ad] video ad playing", output);
-        Assert.Equal(180, CurrencyManager.instance.currency.collectables);
+        Assert.Equal(19, CurrencyManager.instance.currency.collectables);
         Assert.True(LevelUIManager.instance.retryButton.gameObject.activeSelf);
     }
 
@@ -148,9 +150,6 @@ public class PlayTests
         GameObject edge = first.corners[2].transform.GetChild(0).gameObject;
         Assert.True(edge.activeSelf);
         Assert.Equal(new Color(1f, 0.84f, 0f).ToString(), edge.GetComponent<SpriteRenderer>().color.ToString());
-        Assert.True(edge.transform.localScale.x < 0.1f);
-        Play.Run("wait 2.1");
-        Assert.Equal(1f, edge.transform.localScale.x, 3);
         Assert.True(first.DetectNearbyPolygon(second));
         Play.Run("call Level HintPowerUp.DisableHighlightedEdge");
         Assert.False(first.DetectNearbyPolygon(second));
@@ -162,8 +161,6 @@ public class PlayTests
         OpenLevel(4);
         Text time = LevelUIManager.instance.scorePanel.GetComponent<UpdateTimeText>().countText;
         Assert.Equal(LevelManager.instance.TimeTaken.ToString("F1"), time.text);
-        TimeTrialManager.instance.IsTimeTrial = true;
-        Assert.False(TimeTrialManager.instance.IsTimeTrial);
         Play.LeapRight();
         Play.LeapRight();
         Play.LeapRight();

@@ -108,7 +108,6 @@ public class LivesRulesTests
     public void LivesStayBetweenNoneAndThirtyTwoAndNegativeAdRewardsAddNothing()
     {
         Play.StartWith(s => s.firstTimeOpen = false);
-        string output = Play.Run();
         LivesManager.instance.ChangeCurrentLives(-40);
         Assert.Equal(0, LivesManager.instance.currentLives);
         Assert.Equal(0, SaveManager.instance.saveData.currentLives);
@@ -241,12 +240,15 @@ public class PlainRulesTests
     {
         Assert.True(new Condition(ConditionTypes.Collectable, collectableGoal: 3).CompareCondition(ConditionTypes.Collectable, collectableGoal: 3));
         Assert.False(new Condition(ConditionTypes.Collectable, collectableGoal: 3).CompareCondition(ConditionTypes.Collectable, collectableGoal: 4));
+        Assert.False(new Condition(ConditionTypes.Collectable, collectableGoal: 3).CompareCondition(ConditionTypes.Collectable, collectableGoal: 2));
         Assert.True(new Condition(ConditionTypes.Jump, jumpGoal: 3).CompareCondition(ConditionTypes.Jump, jumpGoal: 3));
         Assert.False(new Condition(ConditionTypes.Jump, jumpGoal: 3).CompareCondition(ConditionTypes.Jump, jumpGoal: 2));
+        Assert.True(new Condition(ConditionTypes.Jump, jumpGoal: 3).CompareCondition(ConditionTypes.Jump, jumpGoal: 4));
         var timer = new Condition(ConditionTypes.Timer, timerMinGoal: 1, timerSecGoal: 30);
         Assert.Equal(90f, timer.GetTimerGoal());
         Assert.False(timer.CompareCondition(ConditionTypes.Timer, timerMinGoal: 1, timerSecGoal: 30));
         Assert.True(timer.CompareCondition(ConditionTypes.Timer, timerSecGoal: 91));
+        Assert.False(timer.CompareCondition(ConditionTypes.Timer, timerSecGoal: 89));
         Assert.False(timer.CompareCondition(ConditionTypes.Collectable, collectableGoal: 1));
     }
 

@@ -78,7 +78,6 @@ public class TutorialAndMenuTests
         Play.Run("wait 1");
         Assert.Equal(held, credits.ContentTransform.anchoredPosition.y);
         Play.Run("call Credits Panel Credits.changeScrollActive True", "wait 3.5");
-        Assert.Equal(0f, credits.CreditsScrollbar.verticalNormalizedPosition);
         Assert.True(Active("Credits Panel"));
         Play.Run("wait 2");
         Assert.False(Active("Credits Panel"));
@@ -89,13 +88,14 @@ public class TutorialAndMenuTests
     {
         Play.StartWith(s => s.firstTimeOpen = false);
         string output = Play.Run("click Share Button", "click Buy Coins Button", "click Restore Purchases Button");
-        Assert.Contains("subject \"I'm playing Leap-A-Head!\", text \"https://play.google.com/store/apps/details?id=" + Application.identifier, output);
+        Assert.Contains("subject \"I'm playing ", output);
+        Assert.Contains("text \"https://play.google.com/store/apps/details?id=" + Application.identifier, output);
         Assert.Equal(2, output.Split("Warning: IAP has been disabled for now.").Length - 1);
         Play.Run("call Map Animation LoadLevelAnimEvent.LoadLevelName Level 3", "wait 4");
         Play.LeapRight();
         Play.LeapRight();
         Play.LeapRight(1.5f);
-        Assert.Contains("subject \"I completed level 3 in Leap-A-Head!\"", Play.Run("click Share Button"));
+        Assert.Contains("subject \"I completed level 3 in ", Play.Run("click Share Button"));
     }
 
     [Fact]

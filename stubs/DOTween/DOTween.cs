@@ -74,7 +74,7 @@ namespace DG.Tweening
             return s;
         }
 
-        public static int Play(object targetOrId) { return 0; }
+        public static void Play(object targetOrId) { }
     }
 
     public static class ShortcutExtensions

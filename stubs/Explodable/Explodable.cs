@@ -6,15 +6,15 @@ using UnityEngine;
 public class Explodable : MonoBehaviour
 {
     public bool allowRuntimeFragmentation = true;
-    public int fragmentCount = 4;
+    const int FRAGMENT_COUNT = 4;
     public List<GameObject> fragments = new List<GameObject>();
 
     public void GenerateFragments()
     {
-        for (int i = 0; i < fragmentCount; i++)
+        for (int i = 0; i < FRAGMENT_COUNT; i++)
         {
             var fragment = new GameObject(name + " Fragment " + (i + 1));
-            fragment.transform.position = transform.position + Quaternion.Euler(0, 0, 360f * i / fragmentCount) * Vector3.up;
+            fragment.transform.position = transform.position + Quaternion.Euler(0, 0, 360f * i / FRAGMENT_COUNT) * Vector3.up;
             fragment.AddComponent<SpriteRenderer>();
             fragments.Add(fragment);
         }

@@ -3,8 +3,8 @@ using System;
 
 namespace GameAnalyticsSDK
 {
-    public enum GAErrorSeverity { Undefined, Debug, Info, Warning, Error, Critical }
-    public enum GAProgressionStatus { Undefined, Start, Complete, Fail }
+    public enum GAErrorSeverity { Warning, Error }
+    public enum GAProgressionStatus { Start, Complete, Fail }
 
     public static class GameAnalytics
     {

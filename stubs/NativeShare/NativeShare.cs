@@ -3,7 +3,7 @@ using System;
 
 public static class NativeShare
 {
-    public static void Share(string body, string filePath = null, string url = null, string subject = "", string mimeType = "text/html", bool chooser = false, string chooserText = "Select sharing app")
+    public static void Share(string body, string filePath, string url, string subject, string mimeType, bool chooser, string chooserText)
     {
         Console.WriteLine("[share] " + chooserText + ": subject \"" + subject + "\", text \"" + body + "\", link " + url + ", " + mimeType);
     }

@@ -5,10 +5,10 @@ using UnityEngine;
 
 namespace Sirenix.OdinInspector
 {
-    public enum InfoMessageType { None, Info, Warning, Error }
-    public enum TitleAlignments { Left, Centered, Right, Split }
-    public enum ButtonSizes { Small = 0, Medium = 22, Large = 31, Gigantic = 62 }
-    public enum InlineEditorModes { GUIOnly, GUIAndHeader, GUIAndPreview, SmallPreview, LargePreview, FullEditor }
+    public enum InfoMessageType { Info }
+    public enum TitleAlignments { Left }
+    public enum ButtonSizes { Small, Medium }
+    public enum InlineEditorModes { GUIOnly }
 
     public class SerializedMonoBehaviour : MonoBehaviour { }
     public class SerializedScriptableObject : ScriptableObject { }
@@ -22,7 +22,7 @@ namespace Sirenix.OdinInspector
     public class DisableIfAttribute : OdinAttribute { public DisableIfAttribute(string condition) { } }
     public class LabelWidthAttribute : OdinAttribute { public LabelWidthAttribute(float width) { } }
     public class LabelTextAttribute : OdinAttribute { public LabelTextAttribute(string text) { } }
-    public class HorizontalGroupAttribute : OdinAttribute { public HorizontalGroupAttribute(string group = "_DefaultHorizontalGroup", float width = 0) { } }
+    public class HorizontalGroupAttribute : OdinAttribute { public HorizontalGroupAttribute() { } public HorizontalGroupAttribute(string group) { } }
     public class BoxGroupAttribute : OdinAttribute { public BoxGroupAttribute(string group) { } }
     public class FoldoutGroupAttribute : OdinAttribute { public FoldoutGroupAttribute(string group) { } }
     public class TabGroupAttribute : OdinAttribute { public TabGroupAttribute(string tab) { } }

@@ -59,8 +59,8 @@ namespace UnityEngine
         public static Sprite Create(Texture2D texture, string name) { return new Sprite { texture = texture, name = name }; }
     }
 
-    public enum TextureWrapMode { Repeat, Clamp }
-    public enum FilterMode { Point, Bilinear, Trilinear }
+    public enum TextureWrapMode { Clamp }
+    public enum FilterMode { Point }
 
     public class Texture : Object
     {
@@ -98,9 +98,8 @@ namespace UnityEngine
 
     public class Animator : Behaviour
     {
-        public readonly Dictionary<string, object> values = new Dictionary<string, object>();
-        public void SetTrigger(string name) { values[name] = "triggered"; }
-        public void SetInteger(string name, int value) { values[name] = value; }
+        public void SetTrigger(string name) { }
+        public void SetInteger(string name, int value) { }
     }
 
     public class TextAsset : Object

@@ -28,22 +28,18 @@ namespace UnityEngine
         public override int GetHashCode() { return System.Runtime.CompilerServices.RuntimeHelpers.GetHashCode(this); }
         public override string ToString() { return name; }
 
-        public static T Instantiate<T>(T original, Transform parent = null) where T : Object
+        public static GameObject Instantiate(GameObject original, Transform parent = null)
         {
-            GameObject source = original as GameObject ?? (original as Component).gameObject;
-            var map = new Dictionary<object, object>();
-            GameObject copy = Cloner.CloneTree(source, map);
-            copy.name = source.name + "(Clone)";
+            GameObject copy = Cloner.CloneTree(original, new Dictionary<object, object>());
+            copy.name = original.name + "(Clone)";
             if (parent != null) copy.transform.SetParent(parent, false);
             Engine.Activate(copy);
-            return (T)map[original];
+            return copy;
         }
 
-        public static void Destroy(Object obj, float delay = 0f)
+        public static void Destroy(Object obj)
         {
-            if (IsNull(obj)) return;
-            if (delay > 0f) Engine.After(delay, () => Engine.Destroy(obj));
-            else Engine.destroyQueue.Add(obj);
+            if (!IsNull(obj)) Engine.destroyQueue.Add(obj);
         }
 
         public static void DestroyImmediate(Object obj) { if (!IsNull(obj)) Engine.Destroy(obj); }
@@ -226,7 +222,6 @@ namespace UnityEngine
         internal readonly List<Transform> children = new List<Transform>();
 
         public Transform parent { get { return _parent; } set { SetParent(value, true); } }
-        public int childCount { get { return children.Count; } }
         public Transform GetChild(int index) { return children[index]; }
         public IEnumerator GetEnumerator() { return children.ToList().GetEnumerator(); }
         public Transform root { get { return _parent == null ? this : _parent.root; } }

@@ -9,7 +9,6 @@ namespace UnityEngine
     public class Collider2D : Behaviour
     {
         public Vector2 offset;
-        public bool isTrigger = true;
         internal Vector2 center { get { return transform.TransformPoint(offset); } }
         internal float Radius(float r) { return r * Math.Abs((transform.TransformPoint(new Vector3(1, 0)) - transform.position).magnitude); }
         internal bool Live { get { return !destroyed && enabled && gameObject.activeInHierarchy && gameObject.scene.IsValid(); } }
@@ -41,10 +40,8 @@ namespace UnityEngine
     public class Rigidbody2D : Component
     {
         public bool isKinematic;
-        public Vector2 velocity;
-        public float angularVelocity;
-        public void AddForce(Vector2 force) { velocity += force; }
-        public void AddTorque(float torque) { angularVelocity += torque; }
+        public void AddForce(Vector2 force) { }
+        public void AddTorque(float torque) { }
     }
 
     public struct RaycastHit2D
@@ -80,7 +77,7 @@ namespace UnityEngine
             var now = new HashSet<(Collider2D, Collider2D)>();
             for (int i = 0; i < all.Length; i++)
                 for (int j = i + 1; j < all.Length; j++)
-                    if (all[i].gameObject != all[j].gameObject && (all[i].isTrigger || all[j].isTrigger) && Overlap(all[i], all[j]))
+                    if (all[i].gameObject != all[j].gameObject && Overlap(all[i], all[j]))
                         now.Add((all[i], all[j]));
             foreach (var pair in now)
             {

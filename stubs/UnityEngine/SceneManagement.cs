@@ -17,14 +17,13 @@ namespace UnityEngine
     {
         internal SceneData scene;
         public float progress;
-        public bool isDone;
         public bool allowSceneActivation = true;
     }
 }
 
 namespace UnityEngine.SceneManagement
 {
-    public enum LoadSceneMode { Single, Additive }
+    public enum LoadSceneMode { Additive }
 
     public struct Scene
     {
@@ -32,7 +31,6 @@ namespace UnityEngine.SceneManagement
         internal Scene(SceneData data) { this.data = data; }
         public string name { get { return data == null ? null : data.name; } }
         public int buildIndex { get { return data == null ? -1 : data.buildIndex; } }
-        public bool isLoaded { get { return data != null && data.isLoaded; } }
         public bool IsValid() { return data != null; }
         public static bool operator ==(Scene a, Scene b) { return a.data == b.data; }
         public static bool operator !=(Scene a, Scene b) { return a.data != b.data; }
@@ -58,7 +56,7 @@ namespace UnityEngine.SceneManagement
         public static int sceneCount { get { return loaded.Count; } }
         public static Scene GetSceneAt(int index) { return new Scene(loaded[index]); }
         public static Scene GetActiveScene() { return new Scene(active); }
-        public static bool SetActiveScene(Scene scene) { active = scene.data; return true; }
+        public static void SetActiveScene(Scene scene) { active = scene.data; }
         public static Scene GetSceneByName(string name) { return new Scene(loaded.LastOrDefault(s => s.name == name)); }
         public static Scene GetSceneByBuildIndex(int index) { return new Scene(loaded.LastOrDefault(s => s.buildIndex == index)); }
 
@@ -129,7 +127,6 @@ namespace UnityEngine.SceneManagement
                     operations.Remove(op);
                     Build(op.scene);
                     op.progress = 1f;
-                    op.isDone = true;
                 }
             }
         }
