@@ -42,7 +42,7 @@ public static class Host
         switch (words[0])
         {
             case "wait":
-                Engine.Run(words.Length > 1 ? float.Parse(words[1], CultureInfo.InvariantCulture) : 1f);
+                Engine.Run(words.Length > 1 ? Num(words[1]) : 1f);
                 break;
             case "tap":
                 Engine.Tap(words.Length > 2 ? new Vector3(Num(words[1]), Num(words[2])) : new Vector3(Screen.width / 2f, Screen.height / 2f));

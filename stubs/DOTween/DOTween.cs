@@ -29,10 +29,10 @@ namespace DG.Tweening
 
     public class Tweener : Tween
     {
-        internal Action<float> setFromEnd;
+        internal Action setFromEnd;
 
         /// <summary>Runs from the given end value back to the value that the target had.</summary>
-        public Tweener From() { setFromEnd(0f); return this; }
+        public Tweener From() { setFromEnd(); return this; }
     }
 
     public class Sequence : Tween
@@ -93,7 +93,7 @@ namespace DG.Tweening
             Vector3 start = target.localScale, end = Vector3.one * endValue;
             var t = new Tweener { duration = duration };
             t.apply = p => { if (target) target.localScale = Vector3.Lerp(start, end, p); };
-            t.setFromEnd = p =>
+            t.setFromEnd = () =>
             {
                 Vector3 original = start;
                 start = end;
