@@ -28,9 +28,9 @@ public class AddHeart : MonoBehaviour
     {
         if(Heyzap.HZVideoAd.IsAvailable())
         {
+            // The hearts come when the ad closes; an ad that fails to show adds none.
+            AdsManager.instance.AdCallbacks.Add(shown => { if (shown) AddLives(5); });
             Heyzap.HZVideoAd.Show();
         }
-
-        AddLives(5);
     }
 }

@@ -8,7 +8,7 @@ public class AudioListenerKiller : MonoBehaviour
         // Checks every frame; once another listener exists, removes this one and stops checking,
         // leaving one active listener.
         if (FindObjectsOfType<AudioListener>().Length > 1) {
-            Destroy(GetComponent<AudioListener>());
+            DestroyImmediate(GetComponent<AudioListener>());
             Destroy(this);
         }
     }

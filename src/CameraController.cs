@@ -71,8 +71,12 @@ public class CameraController : Singleton<CameraController>
     private IEnumerator Shake()
     {
         // The saved value is a local position but it is written back as a world position, so the
-        // two only match when the camera has no parent.
-        originalPos = this.transform.localPosition;
+        // two only match when the camera has no parent. A shake that starts while another runs
+        // keeps the rest position that the first one saved.
+        if (shakeDurationRemaining <= 0)
+        {
+            originalPos = this.transform.localPosition;
+        }
         shakeDurationRemaining = shakeDuration;
 
         while (shakeDurationRemaining > 0)

@@ -206,10 +206,18 @@ public class LivesManager : SingletonSerialized<LivesManager>
             return;
         }
 
-        AdsManager.instance.ShowVideoAds();
-
-        ChangeCurrentLives(addLivesNum);
-        AnalyticsManager.instance.LifeGained(addLivesNum, "ad");
+        // The lives come only with a completed ad; an ad that could not show queues nothing.
+        if (AdsManager.instance.ShowVideoAds())
+        {
+            AdsManager.instance.IncentivizedAdCallbacks.Add(result =>
+            {
+                if (result == AdsManager.IncentivizedAdResult.Complete)
+                {
+                    ChangeCurrentLives(addLivesNum);
+                    AnalyticsManager.instance.LifeGained(addLivesNum, "ad");
+                }
+            });
+        }
     }
 
     public void AddRestartCount()

@@ -61,9 +61,11 @@ public class SaveManager : SingletonSerialized<SaveManager>
             }
             catch
             {
+                // The unreadable save is kept beside the fresh one, so the progress in it is not lost.
+                File.Copy(GLOBALS.PATH_SAVE_DATA, GLOBALS.PATH_SAVE_DATA + ".bak", true);
                 Delete();
                 Load();
-                Debug.LogError("Failed to load correctly, deleting data and reloading");
+                Debug.LogError("Failed to load correctly, copying it to " + GLOBALS.PATH_SAVE_DATA + ".bak, deleting data and reloading");
             }
         }
         else

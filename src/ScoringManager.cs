@@ -257,12 +257,14 @@ public class ScoringManager : SingletonSerialized<ScoringManager> {
             numberOfStarsAchieved = 1;
         }
 
-        // Analytics
-        AnalyticsManager.instance.LevelCompleted(LevelManager.instance.CurrWorldIndex, LevelManager.instance.CurrLevelIndex + 1, numberOfStarsAchieved, 
-                                                    ScoringManager.instance.jumpCount, ScoringManager.instance.collectibleCount, 
-                                                    LivesManager.instance.deathCount, LevelManager.instance.TimeTaken);
-        if (TutorialManager.instance.tutorialEnabled) {
-            AnalyticsManager.instance.TutorialCompleted(LevelManager.instance.CurrWorldIndex, LevelManager.instance.CurrLevelIndex + 1, LevelManager.instance.TimeTaken);
+        // Analytics, only for a win: a loss or a restart records the badge without a completion.
+        if (isWin) {
+            AnalyticsManager.instance.LevelCompleted(LevelManager.instance.CurrWorldIndex, LevelManager.instance.CurrLevelIndex + 1, numberOfStarsAchieved, 
+                                                        ScoringManager.instance.jumpCount, ScoringManager.instance.collectibleCount, 
+                                                        LivesManager.instance.deathCount, LevelManager.instance.TimeTaken);
+            if (TutorialManager.instance.tutorialEnabled) {
+                AnalyticsManager.instance.TutorialCompleted(LevelManager.instance.CurrWorldIndex, LevelManager.instance.CurrLevelIndex + 1, LevelManager.instance.TimeTaken);
+            }
         }
         // Analytics (first time)
         if (prevBadgeSituation == 0) {

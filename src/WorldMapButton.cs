@@ -23,8 +23,12 @@ public class WorldMapButton : MonoBehaviour {
   public Text levelNumText;
 
   void OnEnable () {
-    // Listener is added on every enable and never removed, so each re-enable adds another call.
+    // Added on every enable and removed on disable, so a click calls it once.
     button.onClick.AddListener (SetupButtonClick);
+  }
+
+  void OnDisable () {
+    button.onClick.RemoveListener (SetupButtonClick);
   }
 
   public void SetupButton (LevelsData levelsData, int levelIndex) {

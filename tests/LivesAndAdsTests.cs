@@ -28,7 +28,9 @@ public class LivesAndAdsTests
         Play.StartWith(s => { s.firstTimeOpen = false; s.currentLives = 0; });
         Assert.True(GameObject.Find("Watch Ad Window"));
         Assert.Equal("+" + WatchLivesUI.CurrentRewardAmount, GameObject.Find("Reward").GetComponent<UnityEngine.UI.Text>().text);
-        string output = Play.Run("click Watch Button", "wait 3");
+        string output = Play.Run("click Watch Button", "wait 1");
+        Assert.Equal(0, LivesManager.instance.currentLives);
+        output += Play.Run("wait 2");
         Assert.Contains("[ad] incentivized ad playing", output);
         Assert.Equal(WatchLivesUI.CurrentRewardAmount, LivesManager.instance.currentLives);
         Play.Run("call Map Animation LoadLevelAnimEvent.LoadLevelName Level 2", "wait 4", "click Map Button", "wait 4");
@@ -151,5 +153,6 @@ public class AnalyticsTests
             "progression Complete World1:Level7", "Level:FirstComplete:World1:Level7", "error Error LogLevelCompleted",
         })
             Assert.Contains("[analytics] " + (expected.StartsWith("progression") || expected.StartsWith("error") ? "" : "design ") + expected, output);
+        Assert.DoesNotContain("progression Complete World1:Level3", output);
     }
 }

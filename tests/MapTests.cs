@@ -74,8 +74,11 @@ public class MapTests
     public void WithNoLivesALevelButtonOnlyPlaysTheCrumbleSound()
     {
         Play.StartWith(s => { s.firstTimeOpen = false; s.currentLives = 0; });
+        GameObject button = GameObject.Find("Level Button 1");
+        button.SetActive(false);
+        button.SetActive(true);
         string output = Play.Run("click Close Window Button", "click Level Button 1");
-        Assert.Contains("[sound] cramble", output);
+        Assert.Single(output.Split("[sound] cramble").Skip(1));
         Assert.False(GameObject.Find("Confirm").GetComponent<WorldConfirmPanel>().panel.activeSelf);
     }
 

@@ -60,7 +60,7 @@ public class PlayTests
         while (!PlayerController.instance.isDead) Engine.Step(Host.Frame);
         Engine.Step(Host.Frame);
         Assert.NotEqual(new Vector3(0, 0, -10), Camera.main.transform.position);
-        Play.Run("wait 0.5");
+        Play.Run("call Main Camera CameraController.StartShake", "wait 0.5");
         Assert.Equal(new Vector3(0, 0, -10), Camera.main.transform.position);
         Assert.Equal("Level 3 Failed!", LevelUIManager.instance.levelLostText.text);
         Assert.Equal("1/3", LevelUIManager.instance.jumpResultText.text);

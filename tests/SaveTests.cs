@@ -19,6 +19,7 @@ public class SaveTests
         File.WriteAllText(Play.SaveFile, "not a save");
         string output = Play.Start(fresh: false);
         Assert.True(output.Contains("Error: Failed to load correctly"), output);
+        Assert.Equal("not a save", File.ReadAllText(Play.SaveFile + ".bak"));
         Assert.Equal(32, SaveManager.instance.saveData.currentLives);
         Assert.Equal(200, SaveManager.instance.saveData.currency.collectables);
     }
