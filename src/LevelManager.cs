@@ -163,7 +163,7 @@ public class LevelManager : SingletonSerialized<LevelManager>
         LivesManager.instance.deathCount = 0;
         TimeTrialManager.instance.IsTimeTrial = false;
 
-        if ((CurrLevelNum == 2 && SaveManager.instance.saveData.firstTimeOpen) || CurrLevelNum % 8 == 0)
+        if ((CurrLevelNum == 2 && SaveManager.instance.saveData.firstTimeOpen) || CurrLevelNum % WorldData.levelsPerWorld == 0)
         {
             SaveManager.instance.saveData.firstTimeOpen = false;
             LoadingManager.LoadScene(1);

@@ -168,7 +168,7 @@ public class ScoringManager : SingletonSerialized<ScoringManager> {
             }
 
             AdBehaviorTracker.LogLevelCompleted();
-            if (LevelManager.instance.CurrLevelNum % 8 == 0) {
+            if (LevelManager.instance.CurrLevelNum % WorldData.levelsPerWorld == 0) {
                 AdBehaviorTracker.LogWorldCompleted();
             }
             

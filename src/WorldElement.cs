@@ -33,7 +33,7 @@ public class WorldElement : MonoBehaviour {
     for (int i = 0; i < levelButtons.Count; i++) {
       // Each world owns a block of eight level indices, so world 2 button 3 maps to level 8*2+3 =
       // 19.
-      int levelIndex = 8 * worldIndex + i;
+      int levelIndex = WorldData.levelsPerWorld * worldIndex + i;
       levelButtons[i].SetupButton (levelsData, levelIndex);
     }
   }
@@ -75,7 +75,7 @@ public class WorldElement : MonoBehaviour {
 
   public void SetupWorldLevels (SaveData saveData) {
     for (int i = 0; i < levelButtons.Count; i++) {
-      int levelIndex = 8 * worldIndex + i;
+      int levelIndex = WorldData.levelsPerWorld * worldIndex + i;
       // Badge value 0 means no stars earned; nonzero means the level was cleared at least once.
       int badgeSituation = saveData.ValidateLevelStars (levelIndex);
 

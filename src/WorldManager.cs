@@ -199,7 +199,7 @@ public class WorldManager : SingletonSerialized<WorldManager> {
     for (int i = 0; i < worldElements.Count; i++) {
       worldElements[i].SetupWorldInteractivity (SaveManager.instance.saveData);
       // Put transition for new screen moving if new world is unlocked
-      int nextLvlIndex = i * 8;
+      int nextLvlIndex = i * WorldData.levelsPerWorld;
       if (i > 0 && worldElements[i].lastUnlockedLevelIndex == nextLvlIndex) {
         if (worldElements[i].worldUnlocked) {
           TransitionToUnlockedWorldSequence (i);

@@ -87,7 +87,7 @@ public class WorldMapButton : MonoBehaviour {
     button.interactable = levelUnlocked;
 
     // if this level is one of the cleared levels, lets make it float
-    int tempLevelIndex = levelInfo.levelNum - worldIndex * 8;
+    int tempLevelIndex = levelInfo.levelNum - worldIndex * WorldData.levelsPerWorld;
     if (glow) {
       worldAnim.SetInteger ("LevelCleared", tempLevelIndex);
     }
