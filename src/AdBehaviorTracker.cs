@@ -132,7 +132,7 @@ public static class AdBehaviorTracker
         {
             if (metric.ShouldShowAd())
             {
-                bool shown = SingletonSerialized<AdsManager>.instance.ShowInterstitial();
+                bool shown = AdsManager.instance.ShowInterstitial();
                 if (shown)
                 {
                     _lastAdTime = Time.time;
@@ -174,14 +174,14 @@ public static class AdBehaviorTracker
         }
         else if (_levelStartTime <= 0f)
         {
-            Singleton<AnalyticsManager>.instance.LogError(
+            AnalyticsManager.instance.LogError(
                 GameAnalyticsSDK.GAErrorSeverity.Error,
                 "LogLevelCompleted called with _currentlyInLevel = true, but no level start time was set.");
             return;
         }
         else if (!_currentlyInLevel)
         {
-            Singleton<AnalyticsManager>.instance.LogError(
+            AnalyticsManager.instance.LogError(
                 GameAnalyticsSDK.GAErrorSeverity.Error,
                 "LogLevelCompleted called but we're not in a level.");
             return;
@@ -247,7 +247,7 @@ public static class AdBehaviorTracker
 
         if (_currentlyInLevel)
         {
-            Singleton<AnalyticsManager>.instance.LogError(
+            AnalyticsManager.instance.LogError(
                 GameAnalyticsSDK.GAErrorSeverity.Warning,
                 "AdBehaviorTracker.LogLevelStarted was called a second time without a level end event.");
             // Closes the earlier level so its duration is recorded before the new start time

@@ -65,7 +65,7 @@ public class AdsManager : SingletonSerialized<AdsManager>
         // Availability is checked on the incentivized type here, not the video type.
         if (!HZIncentivizedAd.IsAvailable())
         {
-            Singleton<AnalyticsManager>.instance.LogError(GameAnalyticsSDK.GAErrorSeverity.Error,
+            AnalyticsManager.instance.LogError(GameAnalyticsSDK.GAErrorSeverity.Error,
                 "Tried to play video ad but none available!");
             // Pending callbacks are answered with false at once, since no hide event will come to
             // release them.
@@ -79,8 +79,8 @@ public class AdsManager : SingletonSerialized<AdsManager>
         Debug.Log("Monetization - Showing video ad...");
         // The counter and analytics are updated before Show, so a later show failure is still
         // counted.
-        SingletonSerialized<SaveManager>.instance.saveData.adsWatched++;
-        Singleton<AnalyticsManager>.instance.AdShown();
+        SaveManager.instance.saveData.adsWatched++;
+        AnalyticsManager.instance.AdShown();
         HZIncentivizedAd.Show();
         return true;
     }
@@ -89,7 +89,7 @@ public class AdsManager : SingletonSerialized<AdsManager>
     {
         if (!HZInterstitialAd.IsAvailable())
         {
-            Singleton<AnalyticsManager>.instance.LogError(GameAnalyticsSDK.GAErrorSeverity.Error,
+            AnalyticsManager.instance.LogError(GameAnalyticsSDK.GAErrorSeverity.Error,
                 "Tried to play interstitial ad but none available!");
             foreach (var action in AdCallbacks)
             {
@@ -98,8 +98,8 @@ public class AdsManager : SingletonSerialized<AdsManager>
             AdCallbacks.Clear();
             return false;
         }
-        SingletonSerialized<SaveManager>.instance.saveData.adsWatched++;
-        Singleton<AnalyticsManager>.instance.AdShown();
+        SaveManager.instance.saveData.adsWatched++;
+        AnalyticsManager.instance.AdShown();
         HZInterstitialAd.Show();
         return true;
     }
@@ -108,7 +108,7 @@ public class AdsManager : SingletonSerialized<AdsManager>
     {
         if (!HZIncentivizedAd.IsAvailable())
         {
-            Singleton<AnalyticsManager>.instance.LogError(GameAnalyticsSDK.GAErrorSeverity.Error,
+            AnalyticsManager.instance.LogError(GameAnalyticsSDK.GAErrorSeverity.Error,
                 "Tried to play ad but incentivized none available!");
             foreach (var action in IncentivizedAdCallbacks)
             {
@@ -117,8 +117,8 @@ public class AdsManager : SingletonSerialized<AdsManager>
             IncentivizedAdCallbacks.Clear();
             return false;
         }
-        SingletonSerialized<SaveManager>.instance.saveData.adsWatched++;
-        Singleton<AnalyticsManager>.instance.AdShown();
+        SaveManager.instance.saveData.adsWatched++;
+        AnalyticsManager.instance.AdShown();
         HZIncentivizedAd.Show();
         return true;
     }
@@ -147,7 +147,7 @@ public class AdsManager : SingletonSerialized<AdsManager>
                 break;
             case ("click"):
                 // the ad has been clicked and the user is leaving your game to go to the advertiser's content
-                Singleton<AnalyticsManager>.instance.AdClicked();
+                AnalyticsManager.instance.AdClicked();
                 break;
             case ("failed"):
                 // the finish() method was called, or the ad failed to load
@@ -156,12 +156,12 @@ public class AdsManager : SingletonSerialized<AdsManager>
 
                 if (adAvailable)
                 {
-                    Singleton<AnalyticsManager>.instance.LogError(GameAnalyticsSDK.GAErrorSeverity.Error,
+                    AnalyticsManager.instance.LogError(GameAnalyticsSDK.GAErrorSeverity.Error,
                         "Ad is available but failed to show! " + extraInfo);
                 }
                 else
                 {
-                    Singleton<AnalyticsManager>.instance.LogError(GameAnalyticsSDK.GAErrorSeverity.Warning,
+                    AnalyticsManager.instance.LogError(GameAnalyticsSDK.GAErrorSeverity.Warning,
                         "Ad failed to show, no ad is available. " + extraInfo);
                 }
 
@@ -182,7 +182,7 @@ public class AdsManager : SingletonSerialized<AdsManager>
                 break;
             case ("fetch_failed"):
                 // called right after an ad failed to load
-                Singleton<AnalyticsManager>.instance.LogError(GameAnalyticsSDK.GAErrorSeverity.Warning,
+                AnalyticsManager.instance.LogError(GameAnalyticsSDK.GAErrorSeverity.Warning,
                         "Heyzap ad fetch failed! " + extraInfo);
                 break;
             case ("audio_starting"):
@@ -191,12 +191,12 @@ public class AdsManager : SingletonSerialized<AdsManager>
                 Debug.Log("ad started playing, audio temporarily muted");
                 // Muting through AudioManager keeps game audio off while the ad plays;
                 // audio_finished undoes it.
-                Singleton<AudioManager>.instance.AdMuteState(true);
+                AudioManager.instance.AdMuteState(true);
                 break;
             case ("audio_finished"):
                 // hide was called - called right after an ad has finished, you can turn your audio back on
                 Debug.Log("ad ended playing, audio unmuted if not already muted");
-                Singleton<AudioManager>.instance.AdMuteState(false);
+                AudioManager.instance.AdMuteState(false);
                 break;
             // Only incentivized results settle IncentivizedAdCallbacks; hide settles AdCallbacks
             // on its own.
@@ -217,7 +217,7 @@ public class AdsManager : SingletonSerialized<AdsManager>
             // New SDK states are logged rather than thrown, so an unexpected event cannot break
             // the callback.
             default:
-                Singleton<AnalyticsManager>.instance.LogError(GameAnalyticsSDK.GAErrorSeverity.Warning,
+                AnalyticsManager.instance.LogError(GameAnalyticsSDK.GAErrorSeverity.Warning,
                     "Unknown ad state from Heyzap: " + adState + ". " + extraInfo);
                 break;
         }

@@ -18,7 +18,7 @@ public class AudioPitcherController : SingletonSerialized<AudioPitcherController
             float difference = 1 - minPitch;
             // Assumes 8 levels per world. E.g. minPitch 0.6, world 1, level 12: relative 4, pitch
             // 0.6 + 0.05 × 4 = 0.8; the 8th level of world 0 reaches 1.0.
-            int relativeLevelNum = SingletonSerialized<LevelManager>.instance.CurrLevelNum - (SingletonSerialized<LevelManager>.instance.CurrWorldIndex*WorldData.levelsPerWorld);
+            int relativeLevelNum = LevelManager.instance.CurrLevelNum - (LevelManager.instance.CurrWorldIndex*WorldData.levelsPerWorld);
             currentPitch = minPitch + (difference/WorldData.levelsPerWorld) * relativeLevelNum;
             AudioSource source = AudioManager.instance.musicSource; 
 

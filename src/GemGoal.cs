@@ -12,8 +12,8 @@ public class GemGoal : MonoBehaviour
     public void Setup() {
        if(LevelManager.instance) {
             if(spriteRenderer != null) {
-                int worldIndex = SingletonSerialized<LevelManager>.instance.CurrWorldIndex;
-                spriteRenderer.sprite = SingletonSerialized<LevelManager>.instance.worldData.worlds[worldIndex].gemIcon;
+                int worldIndex = LevelManager.instance.CurrWorldIndex;
+                spriteRenderer.sprite = LevelManager.instance.worldData.worlds[worldIndex].gemIcon;
             }
         } 
     }

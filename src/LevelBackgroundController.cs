@@ -23,17 +23,17 @@ public class LevelBackgroundController : Singleton<LevelBackgroundController>
 
     // Call after level is loaded.
     public void SetupOverlay() {
-        if (SingletonSerialized<LevelManager>.instance != null && BGOverlayColor != null) {
+        if (LevelManager.instance != null && BGOverlayColor != null) {
             
             // Since this is called AFTER the fade in begins ...
             // Set the bg color to alpha 1 since we are using world colors.
             
-            int worldIndex = SingletonSerialized<LevelManager>.instance.CurrWorldIndex;
+            int worldIndex = LevelManager.instance.CurrWorldIndex;
             // Only the colour comes from the world; the current alpha is kept so a fade already
             // under way is not disturbed.
             float alpha = BGOverlayColor.color.a;
-            BGOverlayColor.color = SingletonSerialized<LevelManager>.instance.worldData.worlds[worldIndex].mainColor.WithAlpha(alpha); 
-            BGSprite.sprite = SingletonSerialized<LevelManager>.instance.worldData.worlds[worldIndex].levelBackground;
+            BGOverlayColor.color = LevelManager.instance.worldData.worlds[worldIndex].mainColor.WithAlpha(alpha); 
+            BGSprite.sprite = LevelManager.instance.worldData.worlds[worldIndex].levelBackground;
         }
     }
 

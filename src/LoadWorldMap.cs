@@ -13,7 +13,7 @@ public class LoadWorldMap : MonoBehaviour
     {
         // The first-launch flag is only read here, so the tutorial keeps opening until something
         // else clears it.
-        if (SingletonSerialized<SaveManager>.instance.saveData.firstTimeOpen)
+        if (SaveManager.instance.saveData.firstTimeOpen)
         {
             SceneManager.LoadScene(TutorialSceneName);
         }

@@ -42,7 +42,7 @@ public class PolygonController : SerializedMonoBehaviour
     /// </summary>
     public void Explode()
     {
-        Singleton<AudioManager>.instance.PlaySound(Singleton<AudioManager>.instance.cramble);
+        AudioManager.instance.PlaySound(AudioManager.instance.cramble);
 
         // Fragments are generated at runtime only when none were prebuilt and the Explodable
         // allows it. Otherwise the prebuilt fragments are unparented so they outlive this object,

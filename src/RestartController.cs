@@ -65,7 +65,7 @@ public class RestartController : Singleton<RestartController>
         }
         else
         {
-            Singleton<AudioManager>.instance.PlaySound(Singleton<AudioManager>.instance.cramble);
+            AudioManager.instance.PlaySound(AudioManager.instance.cramble);
         }
     }
 

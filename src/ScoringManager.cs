@@ -66,10 +66,10 @@ public class ScoringManager : SingletonSerialized<ScoringManager> {
     /// </summary>
     private void SetGoals() {
         // This sets coin/jump goals from scene worlds data. 
-        for (int i =0; i < SingletonSerialized<LevelManager>.instance.levelsData.levels.Count; i++) {
-            if (Utilities.IsLevelCurrent(SingletonSerialized<LevelManager>.instance.levelsData.levels[i])) {
-                coinGoal = SingletonSerialized<LevelManager>.instance.levelsData.levels[i].collectablesGoal;
-                jumpGoal = SingletonSerialized<LevelManager>.instance.levelsData.levels[i].jumpsGoal;
+        for (int i =0; i < LevelManager.instance.levelsData.levels.Count; i++) {
+            if (Utilities.IsLevelCurrent(LevelManager.instance.levelsData.levels[i])) {
+                coinGoal = LevelManager.instance.levelsData.levels[i].collectablesGoal;
+                jumpGoal = LevelManager.instance.levelsData.levels[i].jumpsGoal;
             }
         }
     }

@@ -11,7 +11,7 @@ public class Sharer : MonoBehaviour {
     }
 
     public void ShareLevelComplete() {
-        Share("I completed level " + SingletonSerialized<LevelManager>.instance.CurrLevelNum + " in Leap-A-Head!");
+        Share("I completed level " + LevelManager.instance.CurrLevelNum + " in Leap-A-Head!");
     }
 
     public static void Share(string subject) {

@@ -14,10 +14,10 @@ public class SpriteColorSwapper : SerializedMonoBehaviour
     public void Start() {
         // Needs to be setup on start since the level manager is setup after this object.
         if (!worldData) {
-            worldData = SingletonSerialized<LevelManager>.instance.worldData;
+            worldData = LevelManager.instance.worldData;
         }
 
-        worldIndex = SingletonSerialized<LevelManager>.instance.CurrWorldIndex;
+        worldIndex = LevelManager.instance.CurrWorldIndex;
         
         if (colorSwap != null && worldData != null) {
             SwapColor(colorSwap);

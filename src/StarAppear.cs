@@ -28,11 +28,11 @@ public class StarAppear : MonoBehaviour
     private void Start()
     {
         // Grab the star objects from the level UI manager
-        star1 = Singleton<LevelUIManager>.instance.stars[0];
-        star2 = Singleton<LevelUIManager>.instance.stars[1];
-        star3 = Singleton<LevelUIManager>.instance.stars[2];
-        emptyStar2 = Singleton<LevelUIManager>.instance.starHoles[0];
-        emptyStar3 = Singleton<LevelUIManager>.instance.starHoles[1];
+        star1 = LevelUIManager.instance.stars[0];
+        star2 = LevelUIManager.instance.stars[1];
+        star3 = LevelUIManager.instance.stars[2];
+        emptyStar2 = LevelUIManager.instance.starHoles[0];
+        emptyStar3 = LevelUIManager.instance.starHoles[1];
 
         // Hide all stars until they are revealed
         star1.SetActive(false);
@@ -51,7 +51,7 @@ public class StarAppear : MonoBehaviour
         yield return new WaitForSeconds(0.5f); // Wait time before the stars start appearing
 
         // If the player completes the level, reveal the first star
-        if (SingletonSerialized<ScoringManager>.instance.completeGoalMet)
+        if (ScoringManager.instance.completeGoalMet)
         {
             star1.SetActive(true);
             yield return new WaitForSeconds(revealSpeed);
@@ -59,7 +59,7 @@ public class StarAppear : MonoBehaviour
         }
 
         // If the player collects all the coins, reveal the second star
-        if (SingletonSerialized<ScoringManager>.instance.collectibleCount == SingletonSerialized<ScoringManager>.instance.coinGoal)
+        if (ScoringManager.instance.collectibleCount == ScoringManager.instance.coinGoal)
         {
             star2Text.text = starCoinSprite;
 
@@ -67,7 +67,7 @@ public class StarAppear : MonoBehaviour
             yield return new WaitForSeconds(revealSpeed);
 
             // If the player completes the level in fewest leaps, reveal the third star
-            if (SingletonSerialized<ScoringManager>.instance.jumpCount <= SingletonSerialized<ScoringManager>.instance.jumpGoal)
+            if (ScoringManager.instance.jumpCount <= ScoringManager.instance.jumpGoal)
             {
                 star3Text.text = starJumpSprite;
                 star3.SetActive(true);
@@ -97,6 +97,6 @@ public class StarAppear : MonoBehaviour
         }
 
         // Increment total level completions
-        SingletonSerialized<SaveManager>.instance.saveData.totalCompletions++;
+        SaveManager.instance.saveData.totalCompletions++;
     }
 }

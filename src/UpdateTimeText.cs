@@ -10,7 +10,7 @@ public class UpdateTimeText : MonoBehaviour
     {
         // Once isWin is set, the text keeps the last value shown, freezing the time with one
         // decimal.
-        if (!SingletonSerialized<ScoringManager>.instance.isWin)
-        countText.text = SingletonSerialized<LevelManager>.instance.TimeTaken.ToString("F1");
+        if (!ScoringManager.instance.isWin)
+        countText.text = LevelManager.instance.TimeTaken.ToString("F1");
     }
 }

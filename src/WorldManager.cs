@@ -221,7 +221,7 @@ public class WorldManager : SingletonSerialized<WorldManager> {
     }).PrependInterval (.2f).AppendCallback (() => {
       worldElements[worldIndex].StartWorlAnimation ();
     });
-    Singleton<AnalyticsManager>.instance.WorldUnlocked (worldIndex);
+    AnalyticsManager.instance.WorldUnlocked (worldIndex);
     OnUnlockNewWorld.Invoke ();
   }
 

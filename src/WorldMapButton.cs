@@ -96,7 +96,7 @@ public class WorldMapButton : MonoBehaviour {
   public void SetupButtonClick () {
     // With no lives the click only plays a sound and the confirm panel never opens.
     if (LivesManager.instance.currentLives <= 0) {
-      Singleton<AudioManager>.instance.PlaySound (Singleton<AudioManager>.instance.cramble);
+      AudioManager.instance.PlaySound (AudioManager.instance.cramble);
       return;
     }
 
