@@ -25,9 +25,7 @@ public class HintPowerUp : MonoBehaviour
     /// </summary>
     public SpriteRenderer GetEdge(PolygonController polygon, int cornerIndex)
     {
-        SpriteRenderer spriteSelected = new SpriteRenderer();
-        spriteSelected = polygon.corners[cornerIndex].transform.GetChild(0).GetComponent<SpriteRenderer>();
-        return spriteSelected;
+        return polygon.corners[cornerIndex].transform.GetChild(0).GetComponent<SpriteRenderer>();
     }
 
     /// <summary>

@@ -8,7 +8,7 @@ public class InputFeedback : MonoBehaviour
     {
         if (Input.GetMouseButtonDown(0) && feedbackParticlePrefab != null)
         {
-            GameObject feedback = (GameObject)Instantiate(feedbackParticlePrefab, transform);
+            GameObject feedback = Instantiate(feedbackParticlePrefab, transform);
             feedback.name = "Tap Feedback";
             feedback.transform.position = Camera.main.ScreenToWorldPoint(Input.mousePosition);
         }

@@ -161,8 +161,7 @@ public class WorldElement : MonoBehaviour {
     for (int i = 0; i < innerPic.Length; i++) {
       // Keeps each image's own alpha so the locked or unlocked fade is not overwritten by the
       // color change.
-      Color tempColor = new Color (newColor.r, newColor.g, newColor.b, innerPic[i].color.a);
-      innerPic[i].color = tempColor;
+      innerPic[i].color = new Color (newColor.r, newColor.g, newColor.b, innerPic[i].color.a);
     }
   }
 

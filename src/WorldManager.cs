@@ -104,8 +104,7 @@ public class WorldManager : SingletonSerialized<WorldManager> {
     GameObject square = null;
 
     // Get the last unlocked lvl to get the appropriate square
-    int lastUnlockedLevelIndex = 0;
-    lastUnlockedLevelIndex = GetLastUnlockedLevelIndex ();
+    int lastUnlockedLevelIndex = GetLastUnlockedLevelIndex ();
 
     // Search for the square in the current world. If there is none, then search the latest unlocked world.
     if (worldElements[currentPage].GetSquareObject (lastUnlockedLevelIndex) != null) {
@@ -310,9 +309,7 @@ public class WorldManager : SingletonSerialized<WorldManager> {
     // We will need the level number that the player needed to play to spawn the character, if somehow it is reset.
     var lastUnlockedLevelIndex = GetLastUnlockedLevelIndex ();
     // Converts the 0-based index to the 1-based level number shown on buttons.
-    var tempCurrentLevel = lastUnlockedLevelIndex + 1;
-
-    return tempCurrentLevel;
+    return lastUnlockedLevelIndex + 1;
   }
 
   bool IsWorldFull () {
