@@ -88,8 +88,8 @@ public class Condition
         if (goalType == ConditionTypes.Timer)
         {
             float time = Utilities.TimeToFloat(this.timerMinGoal, this.timerSecGoal);
-            float celltime = Utilities.TimeToFloat(timerMinGoal, timerSecGoal);
-            if (time < celltime)
+            float resultTime = Utilities.TimeToFloat(timerMinGoal, timerSecGoal);
+            if (time < resultTime)
             {
                 isTrue = true;
             }

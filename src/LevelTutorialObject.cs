@@ -94,14 +94,14 @@ public class LevelTutorialObject : SerializedMonoBehaviour
                 }
                 else
                 {
-                    PolygonController currentPole = player.currentPolygon.GetComponent<PolygonController>();
+                    PolygonController currentPolygon = player.currentPolygon.GetComponent<PolygonController>();
 
                     // The last entry has no next polygon to detect, so it only resets.
                     if (i < polygonsOrder.Count - 1)
                     {
                         // && binds tighter than ||. So this means raycast detection when
                         // manualStop is false, or a corner match when manualStop is true.
-                        if (currentPole.DetectNearbyPolygon(polygonsOrder[i + 1].polygon) && !polygonsOrder[i].manualStop ||
+                        if (currentPolygon.DetectNearbyPolygon(polygonsOrder[i + 1].polygon) && !polygonsOrder[i].manualStop ||
                             player.cornerCount == polygonsOrder[i].cornerCount && polygonsOrder[i].manualStop)
                         {
                             // addedCount keeps currCount at one increase per approach. It is

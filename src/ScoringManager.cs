@@ -221,23 +221,23 @@ public class ScoringManager : SingletonSerialized<ScoringManager> {
         bool jumpGoalOnComplete = (jumpCount <= jumpGoal);
 
         // Set new badge situation
-        int differentBadgeSituation = 0;
+        int newBadgeSituation = 0;
         // Checked from highest to lowest, so a stored jump goal yields 3 even when the coin count
         // now falls short.
         if (completeGoalMet && coinGoalOnComplete && jumpGoalOnComplete) {
-            differentBadgeSituation = 4;
+            newBadgeSituation = 4;
         } else if (completeGoalMet && jumpGoalMet) {
-            differentBadgeSituation = 3;
+            newBadgeSituation = 3;
         } else if (completeGoalMet && coinGoalOnComplete) {
-            differentBadgeSituation = 2;
+            newBadgeSituation = 2;
         } else if (completeGoalMet) {
-            differentBadgeSituation = 1;
+            newBadgeSituation = 1;
         }
 
         // If new situation is greater than what player originally had,
         // Set the current badge situation to new badge situation. 
-        if (differentBadgeSituation > badgeSituation) {
-            badgeSituation = differentBadgeSituation;
+        if (newBadgeSituation > badgeSituation) {
+            badgeSituation = newBadgeSituation;
         }
         
         // For receiving rewards do a Stars - 1 so that
@@ -252,8 +252,8 @@ public class ScoringManager : SingletonSerialized<ScoringManager> {
         // but 2 when received 3 goals.
 
         // Conversion of Star Goals Met for Rewards Manager
-        int numberOfStarsAchieved = (differentBadgeSituation - 1);
-        if (differentBadgeSituation == 3) {
+        int numberOfStarsAchieved = (newBadgeSituation - 1);
+        if (newBadgeSituation == 3) {
             numberOfStarsAchieved = 1;
         }
 

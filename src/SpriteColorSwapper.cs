@@ -34,9 +34,9 @@ public class SpriteColorSwapper : SerializedMonoBehaviour
         int height = texture.height;
 
         // Create a new texture with same size of the old one.
-        Texture2D dnewTexture = new Texture2D(width, height);
-        dnewTexture.wrapMode = TextureWrapMode.Clamp;
-        dnewTexture.filterMode = FilterMode.Point;
+        Texture2D newTexture = new Texture2D(width, height);
+        newTexture.wrapMode = TextureWrapMode.Clamp;
+        newTexture.filterMode = FilterMode.Point;
         
         // Save the old colors before convert.
         Color[] colors = texture.GetPixels();
@@ -67,15 +67,15 @@ public class SpriteColorSwapper : SerializedMonoBehaviour
         }
 
         // Setup new texture.
-        dnewTexture.SetPixels(colors);
+        newTexture.SetPixels(colors);
         // Apply uploads the pixels; SetPixels alone changes nothing on screen.
-        dnewTexture.Apply();
+        newTexture.Apply();
 
         // https://forum.unity.com/threads/change-sprite-color-at-runtime.914531/
         block = new MaterialPropertyBlock();
         // A property block overrides _MainTex on this renderer only, without copying the shared
         // material.
-        block.SetTexture("_MainTex", dnewTexture);
+        block.SetTexture("_MainTex", newTexture);
     }
 
     void LateUpdate()

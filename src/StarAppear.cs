@@ -14,9 +14,9 @@ public class StarAppear : MonoBehaviour
     public Text star2Text, star3Text; // Star texts
 
     //Conditions
-    private string starCoinSprite = "Collected All Coins!";
+    private string starCoin = "Collected All Coins!";
     private string emptyStarCoin = "Collected All Coins!";
-    private string starJumpSprite = "Fewest Leaps!";
+    private string starJump = "Fewest Leaps!";
     private string emptyStarJump = "Fewest Leaps!";
 
     private float revealSpeed = 0.5f; // Speed of the stars appear animation
@@ -61,7 +61,7 @@ public class StarAppear : MonoBehaviour
         // If the player collects all the coins, reveal the second star
         if (ScoringManager.instance.collectibleCount == ScoringManager.instance.coinGoal)
         {
-            star2Text.text = starCoinSprite;
+            star2Text.text = starCoin;
 
             star2.SetActive(true);
             yield return new WaitForSeconds(revealSpeed);
@@ -69,7 +69,7 @@ public class StarAppear : MonoBehaviour
             // If the player completes the level in fewest leaps, reveal the third star
             if (ScoringManager.instance.jumpCount <= ScoringManager.instance.jumpGoal)
             {
-                star3Text.text = starJumpSprite;
+                star3Text.text = starJump;
                 star3.SetActive(true);
                 numStars = 3; // Update star count
             }

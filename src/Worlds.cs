@@ -103,10 +103,7 @@ public class WorldClass
     public Color contrastColor;
 }
 
-/// <summary>
-/// The asset file name is "WoldData" as written; renaming it only affects newly created assets.
-/// </summary>
-[CreateAssetMenu(fileName = "WoldData", menuName = "Data/World Data", order = 1)]
+[CreateAssetMenu(fileName = "WorldData", menuName = "Data/World Data", order = 1)]
 public class WorldData : SerializedScriptableObject
 {
     /// <summary>
